@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class DiamondTask : TasksBase {
+    public override void Init(int taskindex)
+    {
+        base.Init(taskindex);
+        taskType = TaskType.Diamond;
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskType(taskIndex, TaskType.Diamond);
+        ManagerBase<ManagerData>.Instance.dataDiamond.OnAddDiamond += new System.Action<string>(ChangeProgress);
+    }	
+
+    public override void ShowCollectTask()
+    {
+        base.ShowCollectTask();
+        task.sprite = iconImgs[0];
+        task.SetNativeSize();
+    }
+
+    public override void ClearAction()
+    {
+        ManagerBase<ManagerData>.Instance.dataDiamond.OnAddDiamond -= new System.Action<string>(ChangeProgress);
+        ManagerBase<ManagerData>.Instance.dataTask.ClearTask(taskIndex);
+    }
+
+    private void ChangeProgress(string value)
+    {
+        if (ManagerBase<ManagerData>.Instance.dataTask.GetTaskState(taskIndex) == TaskState.Wait)
+            return;
+        var result = int.Parse(value) + int.Parse(ManagerBase<ManagerData>.Instance.dataTask.GetTaskCount(taskIndex));
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskCount(taskIndex, result.ToString());
+        ShowProgress();
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class OpenBoxTask : TasksBase {
+    public override void Init(int index)
+    {
+        base.Init(index);
+        taskType = TaskType.OpenBox;
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskType(taskIndex, TaskType.OpenBox);
+        ManagerBase<ManagerData>.Instance.dataGoods.OnOpenBox += new System.Action<string>(ChangeProgress);
+    }
+    public override void ShowCollectTask()
+    {
+        base.ShowCollectTask();
+        task.sprite = iconImgs[0];
+        task.SetNativeSize();
+    }
+
+    public override void ClearAction()
+    {
+        ManagerBase<ManagerData>.Instance.dataGoods.OnOpenBox -= new System.Action<string>(ChangeProgress);
+        ManagerBase<ManagerData>.Instance.dataTask.ClearTask(taskIndex);
+    }
+
+    private void ChangeProgress(string value)
+    {
+        if (ManagerBase<ManagerData>.Instance.dataTask.GetTaskState(taskIndex) == TaskState.Wait)
+            return;
+        var result = int.Parse(value) + int.Parse(ManagerBase<ManagerData>.Instance.dataTask.GetTaskCount(taskIndex));
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskCount(taskIndex, result.ToString());
+        ShowProgress();
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Notice for automated production of one crop.
+/// </summary>
+public class TipAutomatesProduction : TipBase {
+
+	public Image iconImage;
+	public Sprite[] iconSprite;
+
+	override public void ShowTip(){
+        // iconSprite is indexed by CropType value, so its order must follow the enum.
+        iconImage.sprite = iconSprite[(int)cropType];
+        iconImage.SetNativeSize();
+        int languageIndex = ManagerData.Instance.dataLanguage.GetLanguageIndex();
+        tipText[0].text = string.Format(tipText[0].GetComponent<Language>().languageText[languageIndex],value);
+	}
+}

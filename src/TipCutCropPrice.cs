@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+ 
+
+/// <summary>
+/// Notice for a price cut on one crop.
+/// </summary>
+public class TipCutCropPrice : TipBase {
+
+    public Image iconImage;
+    public Sprite[] iconSprite;
+
+    override public void ShowTip() {
+        // iconSprite is indexed by CropType value, so its order must follow the enum.
+        iconImage.sprite = iconSprite[(int)cropType];
+        iconImage.SetNativeSize();
+        int languageIndex = ManagerData.Instance.dataLanguage.GetLanguageIndex();
+        tipText[0].text = string.Format(tipText[0].GetComponent<Language>().languageText[languageIndex],value);
+    }
+
+}
