@@ -156,7 +156,7 @@ public class DataCrop
 	{
 		// Prices still in the base unit skip the discount and the crop's base price and return the
 		// raw curve value.
-		if (this.addCountPriceFieldAdd[fieldIndex][index - 1].goldUnit == GoldUnit.Un)
+		if (this.addCountPriceFieldAdd[fieldIndex][index - 1].goldUnit == (int)GoldUnit.N)
 		{
 			return this.addCountPriceFieldAdd[fieldIndex][index - 1];
 		}

@@ -100,8 +100,8 @@ public class DataTask
 
     internal TaskState GetTaskState(int index)
     {
-        // A slot that was never set reads as Lock.
-        return (TaskState)PlayerPrefs.GetInt("TaskState" + index, (int)TaskState.Lock);
+        // A slot that was never set reads as DonotCollect.
+        return (TaskState)PlayerPrefs.GetInt("TaskState" + index, (int)TaskState.DonotCollect);
     }
 
     internal void ChangeTaskType(int index, TaskType task)

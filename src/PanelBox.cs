@@ -34,12 +34,12 @@ public class PanelBox : PanelBase
         SetUILayer(SortingLayer.Default);
     }
     /// <summary>
-    /// Another box panel or no panel coming over closes this one; anything else pauses it and
+    /// Another box panel coming over closes this one; anything else pauses it and
     /// lowers the top bars.
     /// </summary>
     internal override void OnPause(PanelType panelType)
     {
-        if (panelType == PanelType.PanelNone || panelType == PanelType.PanelBox)
+        if (panelType == PanelType.PanelBox)
         {
             ButtonExit();
         }

@@ -168,7 +168,7 @@ public class PanelOpenBox : PanelBase
         cropImage.sprite = cropSprite[(int)cropType];
 
         OpenboxAni.gameObject.SetActive(true);
-        OpenboxAni.AnimationState.SetAnimation(0, boxType == BoxType.NormalBox ? "box" : "gold_box", false);
+        OpenboxAni.AnimationState.SetAnimation(0, boxType == BoxType.CommonBox ? "box" : "gold_box", false);
         yield return new WaitForSeconds(0.6f);
         openBoxStar.Play();
         OpenboxAni.gameObject.SetActive(false);
@@ -177,7 +177,7 @@ public class PanelOpenBox : PanelBase
         ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.OpenBox);
 
         crop = ManagerBase<ManagerPool>.Instance.prefab.GetObject(prefabType);
-        crop.GetComponent<CropInfo>().Init(cropType);
+        crop.GetComponent<CropInfo>().Init(cropType, false);
         // The crop card goes first under the panel root so it draws behind the mask and tips.
         crop.transform.SetParent(transform.GetChild(0));
         crop.transform.SetAsFirstSibling();

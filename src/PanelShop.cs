@@ -52,7 +52,7 @@ public class PanelShop : PanelBase {
     /// </summary>
     internal override void OnPause(PanelType panelType)
     {
-        if (panelType == PanelType.PanelBox || panelType == PanelType.PanelPiggy || panelType == PanelType.PanelSeedPower || panelType == PanelType.PanelLifeTimeStats)
+        if (panelType == PanelType.PanelBox || panelType == PanelType.PanelSeedPower || panelType == PanelType.PanelLifeTimeStats)
         {
             ButtonExit();
         }

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SystemNotify;
 /// <summary>
-/// Task card counting watched videos; only VideoType.Watch events add progress.
+/// Task card counting watched videos; only SunVideo events add progress.
 /// </summary>
 public class SunnyTask :TasksBase {
 
@@ -33,14 +32,14 @@ public class SunnyTask :TasksBase {
 	/// Both the event value and the stored count must parse as int, or int.Parse throws and the
 	/// event is lost.
 	/// </summary>
-	void ChangeProgress(VideoType videoType,string value)
+	void ChangeProgress(SystemNotify.VideoType videoType,string value)
 	{
 		// The state check runs first so nothing is parsed or stored while the card waits out its
 		// cooldown.
 		if (ManagerData.Instance.dataTask.GetTaskState (taskIndex) == TaskState.Wait) {
 			return;
 		}
-		if (videoType == VideoType.Watch) {
+		if (videoType == SystemNotify.VideoType.SunVideo) {
 			int taskCount = int.Parse (value) + int.Parse (ManagerData.Instance.dataTask.GetTaskCount (taskIndex));
 			ManagerData.Instance.dataTask.ChangeTaskCount (taskIndex,taskCount.ToString ());
 			ShowProgress ();

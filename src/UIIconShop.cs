@@ -3,10 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Data;
-using Manager;
-using Factory;
-using Controller;
 
 /// <summary>
 /// Shop icon in the HUD. It slides in from the right once the tutorial step count reaches 5, and it

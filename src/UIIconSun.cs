@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections;
-using Data;
-using Manager;
-using Factory;
-using Controller;
 
 /// <summary>
 /// Sun bonus icon. It drops in from the top at tutorial step 8. Clicking it starts a video, then a

@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Data;
-using Manager;
 
 /// <summary>
 /// Task icon, shown from tutorial step DataGuid.GuidTask. One tip shows when a task can be
@@ -68,7 +66,7 @@ public class UIIconTask : UIBase
     {
         for (int i = 0; i < ManagerData.taskCount; i++)
         {
-            if (ManagerData.Instance.dataTask.GetTaskState(i) == TaskState.CanCollect)
+            if (ManagerData.Instance.dataTask.GetTaskState(i) == TaskState.Collected)
             {
                 return 1;
             }  

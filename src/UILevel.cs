@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Manager;
-using Data;
-using Factory;
 /// <summary>
 /// Level badge with a progress fill. Each level-up grants 15 diamonds and spawns an upgrade effect.
 /// </summary>

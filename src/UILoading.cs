@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI; 
 using DG.Tweening;
-using Manager;
 
 /// <summary>
 /// Fills the bar over 2 s, then loads the farm scene. Unlike the other widgets, it does not call

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Data;
-using Manager;
 /// <summary>
 /// Shows total income per second across unlocked fields, refreshed every second.
 /// </summary>

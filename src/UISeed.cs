@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Data;
-using Manager;
 /// <summary>
 /// Seed balance display. It follows the same step-5 and sun-bonus visibility as the other HUD
 /// icons.
