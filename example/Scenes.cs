@@ -42,6 +42,8 @@ public static class Scenes
                 plot.transform.localPosition = new Vector3(-250 + 250 * (i % 3), 200 - 200 * (i / 3));
                 Field field = Ui("Field" + (i + 1), plot, typeof(Field), typeof(BoxCollider), typeof(Button)).GetComponent<Field>();
                 field.GetComponent<BoxCollider>().size = new Vector3(200, 150, 1);
+                field.priceObject = Ui("Price", field.gameObject);
+                field.priceText = Ui("PriceText", field.priceObject, typeof(Text)).GetComponent<Text>();
                 field.fieldSpriteLock = new Sprite[2];
                 field.fieldSpriteOpenByLevel = new Sprite[4];
                 field.fieldSpriteOpenByCrop = new Sprite[1];

@@ -21,7 +21,7 @@ namespace UnityEngine
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        private static Object Load(string path, Type type)
+        internal static Object Load(string path, Type type)
         {
             string key = type.Name + ":" + path;
             if (loaded.TryGetValue(key, out Object cached)) return cached;
