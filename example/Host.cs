@@ -14,7 +14,6 @@ using UnityEngine.UI;
 public static class Host
 {
     private static GameServer server;
-    private static bool started;
 
     /// <summary>Starts the program: a fresh game state, as a new process has, then scene 0.</summary>
     public static void Start()
@@ -25,8 +24,7 @@ public static class Host
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_HOSTS")))
                 Environment.SetEnvironmentVariable("GAME_HOSTS", server.HostMap);
         }
-        if (started) ResetStatics();
-        started = true;
+        ResetStatics();
         Engine.Reset();
         Engine.RegisterScene((int)SceneName.Main, Scenes.MainScene);
         Engine.RegisterScene((int)SceneName.Farm, Scenes.FarmScene);
@@ -36,19 +34,22 @@ public static class Host
     /// <summary>Ends the program: what the game saved is written out.</summary>
     public static void Stop() { PlayerPrefs.Save(); }
 
-    /// <summary>The game's own static state back to what a new process starts with.</summary>
+    private static List<(FieldInfo field, object value)> initialStatics;
+
+    /// <summary>The game's own static state back to what a new process starts with (taken before the first run).</summary>
     private static void ResetStatics()
     {
-        Assembly game = typeof(LauncherBase).Assembly;
-        List<Type> types = game.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToList();
-        types.AddRange(types.Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(ManagerBase<>))
-            .Select(t => t.BaseType).ToList());
-        foreach (Type t in types)
+        if (initialStatics == null)
         {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+            Assembly game = typeof(LauncherBase).Assembly;
+            List<Type> types = game.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToList();
+            types.AddRange(types.Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(ManagerBase<>))
+                .Select(t => t.BaseType).ToList());
+            initialStatics = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
+            return;
         }
+        foreach (var (field, value) in initialStatics) field.SetValue(null, value);
     }
 
     /// <summary>
