@@ -64,7 +64,7 @@ public class AdManager : MonoBehaviour
                 Texture2D temptexture = new Texture2D(417, 437);
                 // The cached copy is tried first; only if that read fails is the image downloaded
                 // and written to the cache.
-                WWW tempLEft = new WWW("file:///" + Application.persistentDataPath + temp[i * 2 - 2].Split('=')[1] + "Pause.png");
+                WWW tempLEft = new WWW("file:///" + Application.persistentDataPath + "/" + temp[i * 2 - 2].Split('=')[1] + "Pause.png");
                 yield return tempLEft;
                 bool isLoadTextrue = true;
                 if (tempLEft.error == null)
@@ -79,7 +79,7 @@ public class AdManager : MonoBehaviour
                     {
                         temptexture = tempTexture.texture;
                         byte[] menderByte = temptexture.EncodeToPNG();
-                        File.WriteAllBytes(Application.persistentDataPath + temp[i * 2 - 2].Split('=')[1] + "Pause.png", menderByte);
+                        File.WriteAllBytes(Application.persistentDataPath + "/" + temp[i * 2 - 2].Split('=')[1] + "Pause.png", menderByte);
                     }
                     else
                     {
@@ -187,7 +187,7 @@ public class AdManager : MonoBehaviour
                     }
                 }
                 Texture2D temptexture = new Texture2D(417, 437);
-                WWW tempBottomIcon = new WWW("file:///" + Application.persistentDataPath + marketUrl.Split('=')[1] + ".jpg");
+                WWW tempBottomIcon = new WWW("file:///" + Application.persistentDataPath + "/" + marketUrl.Split('=')[1] + ".jpg");
                 yield return tempBottomIcon;
                 bool isLoadTextrue = true;
                 if (tempBottomIcon.error == null)
@@ -204,7 +204,7 @@ public class AdManager : MonoBehaviour
                     {
                         textureList.Add(tempTexture.texture);
                         byte[] menderByte = tempTexture.texture.EncodeToJPG();
-                        File.WriteAllBytes(Application.persistentDataPath + marketUrl.Split('=')[1] + ".jpg", menderByte);
+                        File.WriteAllBytes(Application.persistentDataPath + "/" + marketUrl.Split('=')[1] + ".jpg", menderByte);
                     }
                     else
                     {

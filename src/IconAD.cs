@@ -123,10 +123,8 @@ public class IconAd : UIBase
             WWW loadLoaclTextrue = null;
             if (cacheable)
             {
-                // No separator is added between persistentDataPath and the name, so the file sits
-                // beside the folder, not inside it; the write below uses the same path so both
-                // match.
-                loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "ADIcon----" + iconName + ".png");
+                // The cached icon sits inside persistentDataPath; the write below uses the same path.
+                loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "/ADIcon----" + iconName + ".png");
                 yield return loadLoaclTextrue;
             }
             
@@ -150,7 +148,7 @@ public class IconAd : UIBase
                     adLoadedURL.Add(adURL[i]);
                     if (cacheable)
                     {
-                        string path = Application.persistentDataPath + "ADIcon----" + iconName + ".png";
+                        string path = Application.persistentDataPath + "/ADIcon----" + iconName + ".png";
                         byte[] bytes = texture.EncodeToPNG();
                         File.WriteAllBytes(path, bytes);
                     }

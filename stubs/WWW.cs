@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW: a real HTTP GET, or a file:/// read, finished in the background and awaited as a
-// coroutine yield. The game's server names reach only the game-server stand-in: GAME_HOSTS maps each name
+// coroutine yield; the loop, which runs in game time, waits for it to arrive. The game's server names reach only the game-server stand-in: GAME_HOSTS maps each name
 // to an address on this machine ("name=127.0.0.1:port;..."); any other host fails as unreachable.
 using System;
 using System.IO;
@@ -13,12 +13,13 @@ namespace UnityEngine
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private volatile bool done;
+        private readonly Task fetch;
         private byte[] data = new byte[0];
 
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return done; } }
-        public override bool keepWaiting { get { return !done; } }
+        public override bool keepWaiting { get { fetch.Wait(TimeSpan.FromSeconds(15)); return !done; } }
         public byte[] bytes { get { return data; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 
@@ -28,7 +29,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            Task.Run(() => Fetch(url));
+            fetch = Task.Run(() => Fetch(url));
         }
 
         private async Task Fetch(string address)
