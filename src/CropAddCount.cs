@@ -117,7 +117,6 @@ public class CropAddCount : MonoBehaviour
             AddCropCountAni();
             ManagerBase<ManagerData>.Instance.dataGold.ReduceGoldCount(addCountPrice);
             ManagerBase<ManagerData>.Instance.dataCrop.ChangeCount(FarmController.farmIndex, cropType, countValue);
-            FarmController.Instance.uICropAddCount.ShowCropAddCount();
 
             // Only the highest milestone in this purchase grants a bonus; ShowAddCount stops at
             // the first milestone, so at most one is crossed unless index was 10.
@@ -154,6 +153,7 @@ public class CropAddCount : MonoBehaviour
                 default:
                     break;
             }
+            FarmController.Instance.uICropAddCount.ShowCropAddCount();
         }
     }
 

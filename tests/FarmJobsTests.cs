@@ -1,0 +1,166 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The farm's jobs, from the player's input in the started game: fields, crops, production, collecting,
+// more crops, levels, the guide and the start panel.
+public class FarmJobsTests
+{
+    private static ManagerData Data { get { return Game.Data; } }
+    private static GoldNum Gold { get { return Data.dataGold.GetGoldCount(); } }
+
+    private static void Plant(string field)
+    {
+        Host.Execute("click " + field);
+        Host.Execute("click CropSlot(Clone)");
+        Engine.Run(0.1f);
+    }
+
+    [Fact]
+    public void FieldUnlocksForItsPriceAndTheCropPlantedOnItProduces()
+    {
+        Game.StartNew();
+        Host.Execute("click Field2");
+        Assert.Empty(ManagerPanel.Instance.openedPanelList);
+        Data.dataGold.AddGoldCount(new GoldNum("150"));
+        Plant("Field2");
+        Assert.True(Data.dataField.GetFieldUnlock(1));
+        Assert.Equal("30", Gold.GoldCountText);
+        Crop crop = FarmController.Instance.fields[1].crop;
+        Assert.Equal(CropType.Crop2, crop.cropType);
+        Engine.Run(3);
+        Assert.InRange(crop.aniSlot.produceSlider.fillAmount, 0.2f, 0.8f);
+        Assert.True(Engine.RunUntil(() => Data.dataCrop.GetHaveProduced(CropType.Crop2) > new GoldNum("0"), 5));
+        Assert.Equal("12", crop.aniSlot.goldText.text);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void SwipeClaimsTheWaitingCoinsAndAnAutomatedCropKeepsProducing()
+    {
+        Game.StartNew();
+        Plant("Field1");
+        Engine.Run(4);
+        Assert.Equal("2", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
+        Engine.Run(3);
+        Assert.Equal("2", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
+        Host.Execute("swipe Field1 Field2");
+        Engine.Run(1.5f);
+        Assert.Equal("2", Gold.GoldCountText);
+        Assert.Equal("0", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
+
+        Data.dataCrop.SetAutomatesProduction(CropType.Crop1, true);
+        Engine.Run(10);
+        Assert.True(Data.dataCrop.GetHaveProduced(CropType.Crop1) > new GoldNum("4"));
+    }
+
+    [Fact]
+    public void ProduceBarShowsTheFarmsRateFromTheFifthGuideStep()
+    {
+        Game.StartNew();
+        Plant("Field1");
+        Data.dataGuid.ChangeGuidTask(5);
+        Engine.Run(1.5f);
+        Text rate = FarmController.Instance.uIProduce.produceText;
+        Assert.True(rate.gameObject.activeSelf);
+        Assert.Equal("2/S", rate.text);
+    }
+
+    [Fact]
+    public void MoreOfACropPaysItsPriceRaisesTheCountAndTheTwentyFifthCutsTheTime()
+    {
+        Game.StartNew();
+        Plant("Field1");
+        Data.dataGold.AddGoldCount(new GoldNum("100"));
+        Host.Execute("click CropAniButton");
+        Engine.Run(0.5f);
+        CropAddCount slot = FarmController.Instance.fields[0].crop.addCountSlot;
+        string price = slot.priceText.text;
+        Host.Execute("tap AddCountSlot");
+        Assert.Equal(2, Data.dataCrop.GetCount(0, CropType.Crop1));
+        Assert.Equal((new GoldNum("100") - new GoldNum(price)).GoldCountText, Gold.GoldCountText);
+        Assert.Equal("2", slot.levelText.text);
+
+        Data.dataCrop.SetCount(0, CropType.Crop1, 24);
+        Reopen();
+        float interval = Data.dataCrop.GetTimeInterval(CropType.Crop1);
+        Host.Execute("tap AddCountSlot");
+        Assert.Equal(25, Data.dataCrop.GetCount(0, CropType.Crop1));
+        Assert.Equal(interval / 2, Data.dataCrop.GetTimeInterval(CropType.Crop1), 3);
+        Assert.True(Host.Find("CutTime(Clone)").activeSelf);
+
+        Data.dataGold.ReduceGoldCount(Gold);
+        Reopen();
+        Host.Execute("tap AddCountSlot");
+        Assert.Equal(25, Data.dataCrop.GetCount(0, CropType.Crop1));
+        Assert.True(slot.maskObject.activeSelf);
+    }
+
+    private static void Reopen()
+    {
+        Engine.Run(0.4f);
+        Host.Execute("click CropAddCountButton");
+        Engine.Run(0.4f);
+        Host.Execute("click CropAniButton");
+        Engine.Run(0.5f);
+    }
+
+    [Fact]
+    public void PiecesRaiseACropsLevelAndExperienceRaisesThePlayersLevel()
+    {
+        Game.StartNew();
+        Plant("Field1");
+        Assert.Equal(1, Data.dataCrop.GetLevel(CropType.Crop1));
+        for (int i = 0; i < 3; i++) Data.dataCrop.SetCorpUnlock(CropType.Crop1, i, 1, true);
+        Assert.Equal(1, Data.dataCrop.GetLevel(CropType.Crop1));
+        Data.dataCrop.SetCorpUnlock(CropType.Crop1, 3, 1, true);
+        Assert.Equal(2, Data.dataCrop.GetLevel(CropType.Crop1));
+        Data.dataGold.AddGoldCount(new GoldNum("200"));
+        Host.Execute("click Field2");
+        CropInfo info = Host.Find("CropSlot(Clone)").GetComponent<CropInfo>();
+        Assert.True(info.bgPieceSlot[1].activeSelf);
+        Assert.False(info.lockMask.activeSelf);
+        ManagerPanel.Instance.ExitPanel();
+
+        Data.dataLevel.AddLevelCurrent(50);
+        Assert.Equal("2", FarmController.Instance.uILevel.levelText.text);
+        Assert.Equal("level: 2", Host.Find("Upgrade(Clone)").GetComponent<Upgrade>().levelName.text);
+        Assert.Equal(15, Data.dataDiamond.GetDiamondCount());
+    }
+
+    [Fact]
+    public void GuideMarksEachStepAndAdvancesWhenItIsDone()
+    {
+        Game.StartNew();
+        Transform hand = Host.Find("Field1").transform.Cast<Transform>().First(t => t.name.StartsWith("GuidTipHand"));
+        Assert.Contains("isClick", hand.GetComponentInChildren<Animator>().triggers);
+        Assert.True(Host.Find("S0").activeSelf);
+        Plant("Field1");
+        Assert.True(Engine.RunUntil(() => Data.dataGuid.GetGuidTaskCount() == 1, 3));
+        Engine.Run(0.5f);
+        Assert.True(Host.Find("S1").activeSelf);
+        Assert.False(hand.gameObject.activeSelf);
+        Data.dataGold.AddGoldCount(new GoldNum("10"));
+        Assert.True(Engine.RunUntil(() => Data.dataGuid.GetGuidTaskCount() == 2, 3));
+        Assert.NotNull(Host.Find("CropAniButton").GetComponentInChildren<Animator>());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void StartPanelShowsTheCoinsWaitingFromTheLastRunTheManWalksAndTheLadybirdComes()
+    {
+        Game.StartNew();
+        Plant("Field1");
+        Engine.Run(5);
+        Game.Stop();
+        Game.Restart();
+        Assert.Equal("PanelStart(Clone)", ManagerPanel.Instance.openedPanelList.Peek().name);
+        Assert.Equal(Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText, Host.Find("PanelStart(Clone)").GetComponent<PanelStart>().goldText.text);
+        Host.Execute("PanelStart.ButtonExit");
+        Assert.Empty(ManagerPanel.Instance.openedPanelList);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("Man(Clone)") != null, 15));
+        Data.dataSeed.ChangeHavestSeedCountMutiple(2);
+        Assert.Contains("0:shop", Host.Find("LadyBird(Clone)").GetComponent<UIIconLadyBird>().ladyBirdAni.AnimationState.history);
+    }
+}
