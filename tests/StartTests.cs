@@ -24,6 +24,11 @@ public class StartTests
         Assert.Equal("0", TextOf("diamondText"));
         Assert.Equal("1", TextOf("levelText"));
         Assert.Equal("Goal: plant your first field", TextOf("S0"));
+        Host.Execute("click Field1");
+        AudioSource[] audio = ManagerAudio.Instance.GetComponentsInChildren<AudioSource>();
+        Assert.True(audio[0].isPlaying);
+        Assert.Equal("BGM", audio[0].clip.name);
+        Assert.Equal(new[] { "ButtonClick", "PanelEnter" }, audio[1].playedOneShots);
         Game.Data.dataGold.AddGoldCount(new GoldNum("1500"));
         Game.Data.dataDiamond.AddDiamondCount(7);
         Host.Stop();
