@@ -42,8 +42,7 @@ namespace UnityEngine
                 byte[] body = Answer(context.Request.Url.AbsolutePath, context.Request.Url.Host);
                 context.Response.StatusCode = body == null ? 404 : 200;
                 body = body ?? Encoding.UTF8.GetBytes("not found");
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                context.Response.Close(body, false);
             }
         }
 
