@@ -1,5 +1,5 @@
 /// <summary>
-/// Paid item for a seed bonus; it sets the notification's dollar type when it is initialised.
+/// Paid item for a seed bonus; it sets the notification's dollar type when it is initialised or pressed.
 /// </summary>
 public class SeedBouns2X : GoodsBase
 {
@@ -13,6 +13,7 @@ public class SeedBouns2X : GoodsBase
         base.ButtonBuy();
         // The purchase request goes out on every press. The multiplier is only doubled here when
         // ManagerData.isTest is set.
+        SystemNotify.dollarType = SystemNotify.DollarType.SeedMultiple;
         SystemPorting.BuyItem(7);
         if (ManagerData.isTest)
         {

@@ -49,6 +49,7 @@ public class SlotDiamondAdd : SlotBase
 
         // The store purchase starts before the test-mode check, so test builds still call the
         // store.
+        SystemNotify.dollarType = SystemNotify.DollarType.AddDiamond;
         SystemPorting.BuyItem(index);
 
         ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);

@@ -121,8 +121,8 @@ public class SlotGold : SlotBase
         {
             int value = ManagerData.Instance.dataGoods.gold_AddSeedPowerValue[index];
             GoldNum proie = ManagerData.Instance.dataGoods.gold_AddSeedPowerPrice[index];
-            // This one checks seed count, not gold, and the padding threshold is 6.
-            if (ManagerData.Instance.dataSeed.GetSeedCount() >= proie || goodsList.Count < 6)
+            // The padding threshold is 6 here.
+            if (ManagerData.Instance.dataGold.GetGoldCount() >= proie || goodsList.Count < 6)
             {
                 GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAddSeedPower);
                 obj.transform.SetParent(this.transform);

@@ -209,7 +209,7 @@ namespace UnityEngine
 
         private static void Forget(MonoBehaviour b)
         {
-            if (b == null) return;
+            if (b is null) return;
             behaviours.Remove(b);
             pendingStart.Remove(b);
             StopCoroutines(b, null);

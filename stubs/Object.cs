@@ -209,6 +209,7 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform) return;
+            for (Transform p = newParent; p != null; p = p.parentTransform) if (p == this) return; // Unity refuses a parent inside itself
             Vector3 world = position;
             bool live = go.IsLive;
             if (parentTransform != null) parentTransform.children.Remove(this);

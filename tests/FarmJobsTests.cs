@@ -88,7 +88,7 @@ public class FarmJobsTests
         Host.Execute("tap AddCountSlot");
         Assert.Equal(25, Data.dataCrop.GetCount(0, CropType.Crop1));
         Assert.Equal(interval / 2, Data.dataCrop.GetTimeInterval(CropType.Crop1), 3);
-        Assert.True(Host.Find("CutTime(Clone)").activeSelf);
+        Assert.Equal("Production time cut by 50%", Host.Find("CutTime(Clone)").GetComponentInChildren<Text>().text);
 
         Data.dataGold.ReduceGoldCount(Gold);
         Reopen();
