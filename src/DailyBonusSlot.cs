@@ -119,10 +119,8 @@ public class DailyBonusSlot : MonoBehaviour
 					// every crop with a nonzero count on the current farm.
 					ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, currentTime + (float)(int.Parse(bonusValue) * 60 * 60));
 				}
-				// The tip is added once per crop type in the loop, whether or not that crop
-				// advanced.
-				FarmController.Instance.uITip.AddTip(TipType.MoveColck, CropType.Crop1, bonusValue);
 			}
+			FarmController.Instance.uITip.AddTip(TipType.MoveColck, CropType.Crop1, bonusValue);
 			break;
 		}
 		default:

@@ -60,7 +60,7 @@ public class DataDailyBonus
 		}
 		// The day only advances on a new calendar day and only if the current day was claimed, so
 		// missed days do not skip rewards.
-		if (PlayerPrefs.GetInt("DataTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear) != ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear)
+		if (PlayerPrefs.GetInt("DataTimeDay") != ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear)
 		{
 			PlayerPrefs.SetInt("DataTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
 			if (this.GetDayBonus(PlayerPrefs.GetInt("DailyBonusDay")))

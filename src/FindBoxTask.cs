@@ -4,7 +4,7 @@ public class FindBoxTask : TasksBase {
     public override void Init(int index)
     {
         base.Init(index);
-        taskType = TaskType.OpenBox;
+        taskType = TaskType.FindBox;
         ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskType(taskIndex, TaskType.FindBox);
         ManagerBase<ManagerData>.Instance.dataGoods.OnChangeBox += new System.Action<string>(ChangeProgress);
     }

@@ -10,7 +10,7 @@ public class PanelGoal : PanelBase
     {
         base.Init();
         panelType = PanelType.PanelTask;
-        TaskSolt.transform.GetComponentInChildren<TaskSolt>().Init();
+        TaskSolt.transform.GetComponentInChildren<TaskSolt>(true).Init();
     }
     /// <summary>
     /// ShowTask runs before base.OnEnter so the right view is active when the panel opens.

@@ -42,7 +42,7 @@ public class TasksBase : MonoBehaviour {
         exprenceText.text = "X" + exprenceNum;
         // Expects Rewards[2] to have at least three Text children; entries 1 and 2 receive the
         // reward amounts.
-        DonotCollectReward = Rewards[2].GetComponentsInChildren<Text>();
+        DonotCollectReward = Rewards[2].GetComponentsInChildren<Text>(true);
         DonotCollectReward[1].text = diamondText.text;
         DonotCollectReward[2].text = exprenceText.text;
         ShowTask();
