@@ -295,10 +295,6 @@ public class FarmController : MonoBehaviour
             }
         }
         uIIconSun.ShowTip();
-        // At this point sunPorfit is still zero. Swipes during the bonus add to it afterwards.
-        if (OnCollectSunnyCoin != null) {
-            OnCollectSunnyCoin(sunPorfit.GoldCountText);
-        }
         StartCoroutine(SunBonusEnd());
     }
 
@@ -312,6 +308,10 @@ public class FarmController : MonoBehaviour
         uIBG.Showbg(true);
         yield return new WaitForSeconds(20f);
         isSunBonus = false;
+        // What the swipes collected during the bonus.
+        if (OnCollectSunnyCoin != null) {
+            OnCollectSunnyCoin(sunPorfit.GoldCountText);
+        }
         ChangecanPlant(true);
         ManagerData.Instance.dataCrop.SetSunProfit(0);
         for (int i = 0; i < fields.Length; i++)

@@ -20,15 +20,15 @@ public class PanelHarvestEnd : PanelBase {
     }
 
     /// <summary>
-    /// Order matters: the harvest count goes up, then the seed reward is added, fields are locked
-    /// again and crop data reset before the farm scene reloads.
+    /// Order matters: the seed reward shown is added before the harvest price goes up, then fields
+    /// are locked again and crop data reset before the farm scene reloads.
     /// </summary>
     public void Button()
     {
         ButtonExit();
-        ManagerBase<ManagerData>.Instance.dataSeed.AddHarvestSeedCount();
         ManagerBase<ManagerData>.Instance.dataSeed.AddSeedCount(ManagerBase<ManagerData>.Instance.dataSeed.GetHarvestSeedCount());
         ManagerBase<ManagerData>.Instance.dataInfo.AddAllSeedCount(ManagerBase<ManagerData>.Instance.dataSeed.GetHarvestSeedCount());
+        ManagerBase<ManagerData>.Instance.dataSeed.AddHarvestSeedCount();
         for (int i = 0; i < FarmController.Instance.fields.Length; i++)
         {
             ManagerBase<ManagerData>.Instance.dataField.SetFieldUnlock(FarmController.Instance.fields[i].fieldIndex, false);

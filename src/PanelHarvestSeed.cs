@@ -40,9 +40,9 @@ public class PanelHarvestSeed : PanelBase
 
     void ShowSeedPower()
     {
-        // Seed power is a percentage per seed; e.g. 200 seeds at power 5 give 200*5/100 = 10,
-        // shown as "10%".
-        GoldNum seedPower = ManagerBase<ManagerData>.Instance.dataSeed.GetSeedCount() * ManagerBase<ManagerData>.Instance.dataSeed.GetSeedPower() / 100f;
+        // Seed power is a percentage per seed; e.g. 200 seeds at power 5 give 200*5 = 1000,
+        // shown as "1000%".
+        GoldNum seedPower = ManagerBase<ManagerData>.Instance.dataSeed.GetSeedCount() * ManagerBase<ManagerData>.Instance.dataSeed.GetSeedPower();
         seedPowerText.text = seedPower.GoldIntCountText + "%";
     }
 

@@ -21,7 +21,7 @@ public class PanelStart : PanelBase
         base.Init();
         // DoubleAni runs when the video reward comes in, after the double button has already been
         // swapped for the single one.
-        SystemNotify.OnDoubleAni += DoubleAni;
+        SystemNotify.OnDoubleAni = DoubleAni;
         panelType = PanelType.PanelStart;
     }
 

@@ -112,9 +112,11 @@ namespace UnityEngine
 
     public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
 
+    /// <summary>The languages the game names, with the engine's numbers (a button passes the number).</summary>
     public enum SystemLanguage
     {
-        Arabic, Chinese, ChineseSimplified, ChineseTraditional, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish
+        Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Japanese = 21, Korean = 22, Portuguese = 27, Russian = 29,
+        Spanish = 33, ChineseSimplified = 39, ChineseTraditional = 40
     }
 
     public static class Application

@@ -163,4 +163,24 @@ public class FarmJobsTests
         Data.dataSeed.ChangeHavestSeedCountMutiple(2);
         Assert.Contains("0:shop", Host.Find("LadyBird(Clone)").GetComponent<UIIconLadyBird>().ladyBirdAni.AnimationState.history);
     }
+
+    [Fact]
+    public void StartPanelVideoDoublesTheWaitingCoinsOnceAfterAFarmReload()
+    {
+        Game.StartNew();
+        Plant("Field1");
+        Engine.Run(5);
+        for (int load = 0; load < 2; load++)
+        {
+            ManagerScene.Instance.LoadScene(SceneName.Farm);
+            FarmController farm = FarmController.Instance;
+            Assert.True(Engine.RunUntil(() => FarmController.Instance != farm, 3));
+            Engine.Run(0.5f);
+            Assert.Equal(PanelType.PanelStart, ManagerPanel.Instance.openedPanelList.Peek().panelType);
+        }
+        GoldNum waiting = Data.dataCrop.GetHaveProduced(CropType.Crop1);
+        Host.Execute("click ButtonDouble");
+        Engine.Run(1.2f);
+        Assert.Equal((waiting * 2).GoldCountText, Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
+    }
 }
