@@ -71,6 +71,8 @@ public static class Host
                 GameObject go = Find(string.Join(" ", words.Skip(1)));
                 Button button = go.GetComponent<Button>();
                 if (button == null) throw new ArgumentException(go.name + " has no button");
+                string cover = CoveredBy(go);
+                if (cover != null) return go.name + " is covered by " + cover + "\n";
                 return button.Click() ? "" : go.name + " is not clickable\n";
             case "swipe":
             case "tap":
@@ -88,6 +90,19 @@ public static class Host
         if (target == null) throw new ArgumentException("no active " + type.Name);
         object result = UnityEvent.Call(target, words[0].Substring(dot + 1), words.Skip(1).ToArray());
         return result == null ? "" : result + "\n";
+    }
+
+    /// <summary>The open panel that covers the object, as its full-screen mask takes the pointer: all but what is
+    /// inside the top panel or drawn above the panels (a canvas on the Panel or Mask sorting layer).</summary>
+    public static string CoveredBy(GameObject go)
+    {
+        ManagerPanel panels = Engine.Roots.Select(r => r.GetComponent<ManagerPanel>()).FirstOrDefault(p => p != null);
+        if (panels == null || panels.openedPanelList.Count == 0) return null;
+        Transform top = panels.openedPanelList.Peek().transform;
+        for (Transform t = go.transform; t != null; t = t.parent) if (t == top) return null;
+        Canvas canvas = go.GetComponentInParent<Canvas>();
+        if (canvas != null && (canvas.sortingLayerName == "Panel" || canvas.sortingLayerName == "Mask")) return null;
+        return top.name.Replace("(Clone)", "");
     }
 
     /// <summary>The active object of that name.</summary>
