@@ -51,12 +51,14 @@ public class EngineTests
     public void PanelStackPausesAndResumesThePanelBelow()
     {
         Game.StartNew();
-        ManagerPanel.Instance.EnterPanel(PanelType.PanelSelectCrop);
-        ManagerPanel.Instance.EnterPanel(PanelType.PanelStart);
-        Assert.Equal(new[] { "PanelStart(Clone)", "PanelSelectCrop(Clone)" }, ManagerPanel.Instance.openedPanelList.ToArray().Select(p => p.name));
-        Assert.False(FarmController.Instance.canCollectGold);
+        Canvas goldBar = FarmController.Instance.uIGold.GetComponent<Canvas>();
+        ManagerPanel.Instance.EnterPanel(PanelType.PanelShop);
+        Assert.Equal("Panel", goldBar.sortingLayerName);
+        ManagerPanel.Instance.EnterPanel(PanelType.PanelSetting);
+        Assert.Equal(new[] { "PanelSetting(Clone)", "PanelShop(Clone)" }, ManagerPanel.Instance.openedPanelList.ToArray().Select(p => p.name));
+        Assert.Equal("Default", goldBar.sortingLayerName);
         ManagerPanel.Instance.ExitPanel();
-        Assert.False(Host.Find("PanelSelectCrop(Clone)") == null);
+        Assert.Equal("Panel", goldBar.sortingLayerName);
         Assert.False(FarmController.Instance.canCollectGold);
         ManagerPanel.Instance.ExitPanel();
         Assert.Empty(ManagerPanel.Instance.openedPanelList);
