@@ -18,23 +18,18 @@ namespace UnityEngine
         public Camera worldCamera;
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-    }
+    public class CanvasGroup : Behaviour { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1;
         public bool playOnAwake = true;
-        public bool loop;
         [NonSerialized] public bool isPlaying;
         /// <summary>Names of the clips played as one-shots, in order.</summary>
         [NonSerialized] public List<string> playedOneShots = new List<string>();
 
         public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null && enabled) playedOneShots.Add(clip.name); }
 
         internal override void OnStateChanged(bool active)
@@ -56,18 +51,14 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [NonSerialized] public bool isPlaying;
-        [NonSerialized] public int playCount;
 
         public void Play() { Play(true); }
         public void Play(bool withChildren)
         {
             isPlaying = true;
-            playCount++;
             if (withChildren)
-                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>(true))
-                    if (child != this) { child.isPlaying = true; child.playCount++; }
+                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>(true)) child.isPlaying = true;
         }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Renderer : Component { }
@@ -110,10 +101,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : UIBehaviour { }
 
     public class Button : Selectable
     {
@@ -121,10 +109,10 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary>A click, as the event system gives it: only on an active, enabled, interactable button.</summary>
+        /// <summary>A click, as the event system gives it: only on an active, enabled button.</summary>
         public bool Click()
         {
-            if (!isActiveAndEnabled || !interactable) return false;
+            if (!isActiveAndEnabled) return false;
             onClick.Invoke();
             return true;
         }
@@ -139,7 +127,6 @@ namespace UnityEngine.UI
         public Constraint constraint;
         public int constraintCount = 2;
         public Vector2 spacing;
-        public Vector2 cellSize = new Vector2(100, 100);
     }
 
     public class BaseMeshEffect : UIBehaviour { }
@@ -165,7 +152,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
         public void Invoke()
         {

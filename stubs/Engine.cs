@@ -283,11 +283,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.cancelled);
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => !i.cancelled && i.owner == (object)owner && i.method == method);
-        }
-
         private static void RunInvokes()
         {
             foreach (Invocation i in invokes.ToArray())
@@ -332,7 +327,6 @@ namespace UnityEngine
     {
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 
     public sealed class Coroutine : YieldInstruction

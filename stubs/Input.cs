@@ -79,7 +79,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
-        public Collider collider { get; internal set; }
     }
 
     public class Camera : Behaviour
@@ -104,12 +103,11 @@ namespace UnityEngine
     /// <summary>A box around the object's position; only its x-y extent is picked.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal bool Contains(Vector3 p)
         {
-            Vector3 c = transform.position + center;
+            Vector3 c = transform.position;
             return System.Math.Abs(p.x - c.x) <= size.x / 2 && System.Math.Abs(p.y - c.y) <= size.y / 2;
         }
     }
@@ -125,7 +123,7 @@ namespace UnityEngine
                 foreach (BoxCollider c in root.GetComponentsInChildren<BoxCollider>())
                     if (c.enabled && c.Contains(ray.origin) && (best == null || c.transform.position.z <= best.transform.position.z)) best = c;
             if (best == null) return false;
-            hitInfo = new RaycastHit { transform = best.transform, collider = best };
+            hitInfo = new RaycastHit { transform = best.transform };
             return true;
         }
     }

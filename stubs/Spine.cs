@@ -7,7 +7,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation { get; internal set; }
-        public bool Loop { get; internal set; }
     }
 
     public class AnimationState
@@ -18,7 +17,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry { Animation = animationName, Loop = loop };
+            TrackEntry entry = new TrackEntry { Animation = animationName };
             current[trackIndex] = entry;
             history.Add(trackIndex + ":" + animationName);
             return entry;
@@ -26,7 +25,7 @@ namespace Spine
 
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            TrackEntry entry = new TrackEntry { Animation = animationName, Loop = loop };
+            TrackEntry entry = new TrackEntry { Animation = animationName };
             if (!current.ContainsKey(trackIndex)) current[trackIndex] = entry;
             history.Add(trackIndex + ":" + animationName);
             return entry;

@@ -16,11 +16,9 @@ namespace UnityEngine
         private readonly Task fetch;
         private byte[] data = new byte[0];
 
-        public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return done; } }
         public override bool keepWaiting { get { fetch.Wait(TimeSpan.FromSeconds(15)); return !done; } }
-        public byte[] bytes { get { return data; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 
         /// <summary>The image; a failed or undecodable download gives a small blank, as Unity gives its placeholder.</summary>
@@ -28,7 +26,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             fetch = Task.Run(() => Fetch(url));
         }
 
