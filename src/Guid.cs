@@ -99,6 +99,7 @@ public class Guid : MonoBehaviour {
         if (completed) {
             transform.DOMove(vector, 0.8f).Play().SetEase(Ease.InOutBack).OnComplete(()=> {
                 if (ManagerBase<ManagerData>.Instance.dataGuid.GetGuidTaskCount() >= DataGuid.GuidTask - 1) {
+                    ManagerBase<ManagerData>.Instance.dataGuid.OnChangeGuid -= ShowGuidTaskCount;
                     ManagerBase<ManagerPool>.Instance.prefab.RecycleObject(PrefabType.Guid, this.gameObject);
                 }
                 ManagerBase<ManagerData>.Instance.dataGuid.ChangeGuidTask(ManagerBase<ManagerData>.Instance.dataGuid.GetGuidTaskCount() + 1);

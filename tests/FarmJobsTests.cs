@@ -130,21 +130,42 @@ public class FarmJobsTests
     }
 
     [Fact]
-    public void GuideMarksEachStepAndAdvancesWhenItIsDone()
+    public void GuideMarksEachStepAndAdvancesThroughAllItsStepsAsEachIsDone()
     {
         Game.StartNew();
         Transform hand = Host.Find("Field1").transform.Cast<Transform>().First(t => t.name.StartsWith("GuidTipHand"));
         Assert.Contains("isClick", hand.GetComponentInChildren<Animator>().triggers);
-        Assert.True(Host.Find("S0").activeSelf);
-        Plant("Field1");
-        Assert.True(Engine.RunUntil(() => Data.dataGuid.GetGuidTaskCount() == 1, 3));
-        Engine.Run(0.5f);
-        Assert.True(Host.Find("S1").activeSelf);
+        Step(0, () => Plant("Field1"));
         Assert.False(hand.gameObject.activeSelf);
-        Data.dataGold.AddGoldCount(new GoldNum("10"));
-        Assert.True(Engine.RunUntil(() => Data.dataGuid.GetGuidTaskCount() == 2, 3));
+        Step(1, () => Data.dataGold.AddGoldCount(new GoldNum("10")));
         Assert.NotNull(Host.Find("CropAniButton").GetComponentInChildren<Animator>());
-        Assert.Empty(Engine.Errors);
+        Step(2, () =>
+        {
+            Host.Execute("click CropAniButton");
+            for (int i = 0; i < 4; i++) { Engine.Run(0.4f); Host.Execute("tap AddCountSlot"); }
+            Engine.Run(0.4f);
+            Host.Execute("click CropAddCountButton");
+        });
+        Step(3, () => { Data.dataGold.AddGoldCount(new GoldNum("120")); Plant("Field2"); });
+        Step(4, () => Data.dataGold.AddGoldCount(new GoldNum("100")));
+        Step(5, () => { Host.Execute("click UIIconShop"); Host.Execute("click TabGold"); Host.Execute("GoldAutomatesProduction.ButtonBuy"); Host.Execute("PanelShop.ButtonExit"); });
+        Step(6, () => { Host.Execute("click UIIconRain"); Host.Execute("click ButtonVideo"); Engine.Run(1.2f); });
+        Step(7, () => { Data.dataGold.AddGoldCount(new GoldNum("720")); Plant("Field3"); });
+        Step(8, () => { Host.Execute("click UIIconSun"); Host.Execute("click ButtonVideo"); Engine.Run(25); });
+        Step(9, () => Data.dataCrop.ChangeCount(0, CropType.Crop1, 20));
+        Step(10, () => { Data.dataGold.AddGoldCount(new GoldNum("4300")); Plant("Field4"); });
+        Assert.Null(GameObject.Find("Guid(Clone)"));
+        Assert.Equal("", string.Join("\n", Engine.Errors));
+    }
+
+    /// <summary>The guide shows step n's marker; doing it moves the guide on to the next step.</summary>
+    private static void Step(int n, System.Action doIt)
+    {
+        Assert.Equal(n, Data.dataGuid.GetGuidTaskCount());
+        Assert.True(Host.Find("S" + n).activeSelf);
+        doIt();
+        Assert.True(Engine.RunUntil(() => Data.dataGuid.GetGuidTaskCount() == n + 1, 5), "guide step " + n + " not done");
+        Engine.Run(0.5f);
     }
 
     [Fact]
