@@ -92,11 +92,14 @@ public static class Host
         return result == null ? "" : result + "\n";
     }
 
+    /// <summary>The panel manager if the game has made it (asking ManagerPanel.Instance would make it).</summary>
+    private static ManagerPanel Panels() { return Engine.Roots.Select(r => r.GetComponent<ManagerPanel>()).FirstOrDefault(p => p != null); }
+
     /// <summary>The open panel that covers the object, as its full-screen mask takes the pointer: all but what is
     /// inside the top panel or drawn above the panels (a canvas on the Panel or Mask sorting layer).</summary>
     public static string CoveredBy(GameObject go)
     {
-        ManagerPanel panels = Engine.Roots.Select(r => r.GetComponent<ManagerPanel>()).FirstOrDefault(p => p != null);
+        ManagerPanel panels = Panels();
         if (panels == null || panels.openedPanelList.Count == 0) return null;
         Transform top = panels.openedPanelList.Peek().transform;
         for (Transform t = go.transform; t != null; t = t.parent) if (t == top) return null;
@@ -133,7 +136,7 @@ public static class Host
     {
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("scene: " + (SceneName)Engine.SceneIndex);
-        ManagerPanel panels = Engine.Roots.Select(r => r.GetComponent<ManagerPanel>()).FirstOrDefault(p => p != null);
+        ManagerPanel panels = Panels();
         if (panels != null)
             sb.AppendLine("panels: " + string.Join(" > ", panels.openedPanelList.Reverse().Select(p => p.name.Replace("(Clone)", ""))));
         foreach (GameObject root in Engine.Roots)

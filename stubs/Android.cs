@@ -44,11 +44,10 @@ namespace UnityEngine
 
         internal static void OnFrame()
         {
-            GameObject receiver = GameObject.Find("SystemNotify");
-            if (receiver != null && receiver != toldReady)
+            if (toldReady == null)
             {
-                toldReady = receiver;
-                SendMessage("NotifyVideoReady", "1");
+                toldReady = GameObject.Find("SystemNotify");
+                if (toldReady != null) SendMessage("NotifyVideoReady", "1");
             }
             if (videoEndsAt >= 0 && Time.timeDouble >= videoEndsAt)
             {
@@ -64,12 +63,10 @@ namespace UnityEngine
             if (receiver == null) return;
             foreach (MonoBehaviour b in receiver.GetComponents<MonoBehaviour>())
             {
-                System.Reflection.MethodInfo m = Messages_Find(b, method);
+                System.Reflection.MethodInfo m = UnityEngine.Messages.Find(b.GetType(), method, 1);
                 if (m != null) Engine.Guard(() => m.Invoke(b, new object[] { param }));
             }
         }
-
-        private static System.Reflection.MethodInfo Messages_Find(MonoBehaviour b, string method) { return UnityEngine.Messages.Find(b.GetType(), method, 1); }
 
         internal static void Reset() { Messages.Clear(); videoEndsAt = -1; toldReady = null; }
     }

@@ -144,15 +144,12 @@ namespace DG.Tweening
         public static bool IsPlaying(this Tween t) { return t.playing && !t.killed && !t.complete; }
         public static T Play<T>(this T t) where T : Tween { if (!t.complete) t.playing = true; return t; }
         public static void PlayForward(this Tween t) { if (!t.complete) t.playing = true; }
-        public static void Kill(this Tween t, bool complete = false) { if (complete && !t.complete) DOTweenFinish(t); t.killed = true; }
 
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
             if (t.started) t.Goto(0);
             t.elapsed = 0; t.completedLoops = 0; t.complete = false; t.playing = false;
         }
-
-        private static void DOTweenFinish(Tween t) { t.elapsed = t.duration; t.Goto(1); t.onComplete?.Invoke(); }
     }
 
     public static class ShortcutExtensions

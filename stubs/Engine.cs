@@ -34,15 +34,20 @@ namespace UnityEngine
         /// fields given blanks, then made live at once (Awake and OnEnable run after every field is set).</summary>
         public static GameObject Build(Func<GameObject> build)
         {
-            bool was = buildingAssets;
-            buildingAssets = true;
-            GameObject root;
-            try { root = build(); Blanks.Fill(root); }
-            finally { buildingAssets = was; }
+            GameObject root = AsAssets(() => { GameObject built = build(); Blanks.Fill(built); return built; });
             root.isAsset = false;
             roots.Add(root);
             Refresh(root);
             return root;
+        }
+
+        /// <summary>Runs build with every object it creates held out of the live scene (no messages, no Find).</summary>
+        internal static T AsAssets<T>(Func<T> build)
+        {
+            bool was = buildingAssets;
+            buildingAssets = true;
+            try { return build(); }
+            finally { buildingAssets = was; }
         }
 
         /// <summary>Destroys every object not kept with DontDestroyOnLoad and builds the scene of that build index.</summary>
@@ -92,7 +97,6 @@ namespace UnityEngine
             foreach (Object o in toDestroy.ToArray()) DestroyNow(o);
             toDestroy.Clear();
             Input.EndFrame();
-            PlayerPrefs.Save();
         }
 
         /// <summary>Runs the loop for that many seconds of game time in frames of at most step seconds.</summary>
@@ -112,13 +116,14 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>Drops every live object without messages, and all loop state: a fresh engine for the next run.</summary>
+        /// <summary>Drops every live object without messages, and all loop state: a fresh engine for the next run
+        /// (what the last run saved is written out first, as Unity does when a player quits).</summary>
         public static void Reset()
         {
             foreach (GameObject root in roots.ToArray()) MarkDestroyed(root);
             roots.Clear(); behaviours.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear();
             pendingSceneLoad = null; SceneIndex = -1; Errors.Clear();
-            Time.Reset(); Input.Reset(); Platform.Reset(); DG.Tweening.DOTween.KillAll(); PlayerPrefs.Load();
+            Time.Reset(); Input.Reset(); Platform.Reset(); DG.Tweening.DOTween.KillAll(); PlayerPrefs.Save(); PlayerPrefs.Load();
         }
 
         internal static void Guard(Action action)

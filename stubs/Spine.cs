@@ -11,27 +11,18 @@ namespace Spine
 
     public class AnimationState
     {
-        private readonly Dictionary<int, TrackEntry> current = new Dictionary<int, TrackEntry>();
-        /// <summary>Every animation set or queued, in order, as "track:name".</summary>
+        /// <summary>Every animation set or queued, in order, as "track:name"; the last set is the current one.</summary>
         public readonly List<string> history = new List<string>();
 
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-        {
-            TrackEntry entry = new TrackEntry { Animation = animationName };
-            current[trackIndex] = entry;
-            history.Add(trackIndex + ":" + animationName);
-            return entry;
-        }
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) { return Record(trackIndex, animationName); }
 
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            TrackEntry entry = new TrackEntry { Animation = animationName };
-            if (!current.ContainsKey(trackIndex)) current[trackIndex] = entry;
-            history.Add(trackIndex + ":" + animationName);
-            return entry;
-        }
+        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) { return Record(trackIndex, animationName); }
 
-        public TrackEntry GetCurrent(int trackIndex) { return current.TryGetValue(trackIndex, out TrackEntry e) ? e : null; }
+        private TrackEntry Record(int trackIndex, string animationName)
+        {
+            history.Add(trackIndex + ":" + animationName);
+            return new TrackEntry { Animation = animationName };
+        }
     }
 }
 
