@@ -7,9 +7,6 @@ public class CoinsTask : TasksBase {
         taskType = TaskType.Coins;
         ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskType(taskIndex, TaskType.Coins);
         ManagerBase<ManagerData>.Instance.dataGold.OnCollectGold += new System.Action<string>(ChangeProgress);
-        var tem = Random.Range(0, ManagerBase<ManagerData>.Instance.dataTask.tasksDiamondCount.Count);
-        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskDiamondCount(taskIndex, ManagerBase<ManagerData>.Instance.dataTask.tasksDiamondCount[tem]);
-        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskExperenceCount(taskIndex, ManagerBase<ManagerData>.Instance.dataTask.tasksExperenceCount[tem]);
         ShowTask();
     }
 

@@ -37,26 +37,26 @@ public class DataDailyBonus
 	{
 		// A year change clears every claim and restarts at day 0; the month check below then
 		// handles month changes the same way.
-		if (PlayerPrefs.GetInt("DailyBonusYear", ManagerBase<ManagerTime>.Instance.dateTime.Year) != ManagerBase<ManagerTime>.Instance.dateTime.Year)
+		if (PlayerPrefs.GetInt("DailyBonusYear") != ManagerBase<ManagerTime>.Instance.dateTime.Year)
 		{
-			for (int i = 0; i < this.bonusTypeList.Count; i++)
-			{
-				this.SetDayBonus(i, false);
-			}
 			PlayerPrefs.SetInt("DailyBonusDay", 0);
 			PlayerPrefs.SetInt("DataTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
 			PlayerPrefs.SetInt("DailyBonusMonth", ManagerBase<ManagerTime>.Instance.dateTime.Month);
 			PlayerPrefs.SetInt("DailyBonusYear", ManagerBase<ManagerTime>.Instance.dateTime.Year);
+			for (int i = 0; i < this.bonusTypeList.Count; i++)
+			{
+				this.SetDayBonus(i, false);
+			}
 		}
-		if (PlayerPrefs.GetInt("DailyBonusMonth", ManagerBase<ManagerTime>.Instance.dateTime.Month) != ManagerBase<ManagerTime>.Instance.dateTime.Month)
+		if (PlayerPrefs.GetInt("DailyBonusMonth") != ManagerBase<ManagerTime>.Instance.dateTime.Month)
 		{
+			PlayerPrefs.SetInt("DailyBonusDay", 0);
+			PlayerPrefs.SetInt("DataTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
+			PlayerPrefs.SetInt("DailyBonusMonth", ManagerBase<ManagerTime>.Instance.dateTime.Month);
 			for (int j = 0; j < this.bonusTypeList.Count; j++)
 			{
 				this.SetDayBonus(j, false);
 			}
-			PlayerPrefs.SetInt("DailyBonusDay", 0);
-			PlayerPrefs.SetInt("DataTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
-			PlayerPrefs.SetInt("DailyBonusMonth", ManagerBase<ManagerTime>.Instance.dateTime.Month);
 		}
 		// The day only advances on a new calendar day and only if the current day was claimed, so
 		// missed days do not skip rewards.

@@ -23,8 +23,8 @@ public class PanelBase : MonoBehaviour
         // Needs a direct child named "PanelSlot"; without it Find returns null and Init throws.
         panelSlot = transform.Find("PanelSlot").GetComponent<RectTransform>();
 
-        if (GetComponentInChildren<Gift>() != null)
-            GetComponentInChildren<Gift>().Init();
+        if (GetComponentInChildren<Gift>(true) != null)
+            GetComponentInChildren<Gift>(true).Init();
     }
 
     internal virtual void OnEnter()
@@ -35,8 +35,8 @@ public class PanelBase : MonoBehaviour
         transform.SetAsLastSibling();
 
         // Gift is re-initialised on every entry, not only in Init.
-        if (GetComponentInChildren<Gift>() != null)
-            GetComponentInChildren<Gift>().Init();
+        if (GetComponentInChildren<Gift>(true) != null)
+            GetComponentInChildren<Gift>(true).Init();
     }
 
     internal virtual void OnClose()

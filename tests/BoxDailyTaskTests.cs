@@ -46,7 +46,12 @@ public class BoxDailyTaskTests
 
         Click("UIIconBox");
         Assert.Equal("500", TextAt("SlotBox", "GoldAddOneBox(Clone)/BuyBox/GoldPrice/Price"));
-        OpenBox("BuyBox");
+        Click("BuyBox");
+        PanelOpenBox opened = Host.Find("PanelOpenBox(Clone)").GetComponent<PanelOpenBox>();
+        Assert.DoesNotContain(opened.boxTips, tip => tip.activeSelf);
+        Engine.Run(3);
+        Assert.Single(opened.boxTips, tip => tip.activeSelf);
+        Host.Execute("tap Tip");
         Assert.Equal("0", data.dataGold.GetGoldCount().GoldCountText);
         Assert.True(data.dataCrop.GetUnlock(CropType.Crop1, 0, 0));
         Assert.Equal(1, data.dataCrop.GetLevel(CropType.Crop1));
@@ -165,6 +170,13 @@ public class BoxDailyTaskTests
         Assert.Equal("3/31", panel.dayCount.text);
         Click("ButtonClaim");
         Assert.Equal(1, Game.Data.dataGoods.GetFreeBoxCount());
+        Host.Execute("PanelDaily.ButtonExit");
+
+        System.DateTime today = ManagerTime.Instance.dateTime;
+        ManagerTime.Instance.dateTime = new System.DateTime(today.Year, today.Month, 1).AddMonths(1);
+        Click("UIIconDaily");
+        Assert.Equal("1/31", panel.dayCount.text);
+        Assert.DoesNotContain(panel.dailyBonusSlots, slot => slot.claimGo.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
@@ -209,14 +221,23 @@ public class BoxDailyTaskTests
         Game.StartNew();
         MorningClock();
         ManagerData data = Game.Data;
+        TaskSolt solt = null;
+        TasksBase Slot(int i) { return solt.tasksList[i].GetComponent<TasksBase>(); }
+        void EarnGoldShowsTheRewardItPays()
+        {
+            solt = Host.Find("PanelTask(Clone)").GetComponentInChildren<TaskSolt>(true);
+            Assert.Equal(TaskType.Coins, Slot(1).taskType);
+            Assert.Equal("X" + data.dataTask.GetTaskDiamondCount(1), Slot(1).diamondText.text);
+            Assert.Equal("X" + data.dataTask.GetTaskExperenceCount(1), Slot(1).exprenceText.text);
+        }
         Click("UIIconTask");
+        EarnGoldShowsTheRewardItPays();
         Host.Execute("PanelGoal.ButtonExit");
         ManagerScene.Instance.LoadScene(SceneName.Farm);
         Engine.Run(3);
         Click("UIIconTask");
         Click("StartGoals");
-        TaskSolt solt = Host.Find("PanelTask(Clone)").GetComponentInChildren<TaskSolt>();
-        TasksBase Slot(int i) { return solt.tasksList[i].GetComponent<TasksBase>(); }
+        EarnGoldShowsTheRewardItPays();
 
         data.dataTask.AddTasksLength(5);
         Press(Slot(1).UpdateGoalBtn.gameObject);

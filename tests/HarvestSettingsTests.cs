@@ -280,6 +280,7 @@ public class HarvestSettingsTests
     public void GiftGivesItsRewardAndHidesForAnHour()
     {
         Game.StartNew();
+        Assert.True(Engine.RunUntil(() => ManagerTime.Instance.isNetworkTimeReady, 5), "no network time");
         Host.Execute("click UILevel");
         Gift gift = Host.Find("Gift").GetComponent<Gift>();
         GiftType type = (GiftType)typeof(Gift).GetField("giftType", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gift);
@@ -295,6 +296,11 @@ public class HarvestSettingsTests
         Assert.Equal(1, Data.dataGift.GetAllGiftCount());
         Assert.False(gift.gameObject.activeSelf);
         Assert.InRange(Data.dataGift.GetGiftWaitTime(PanelType.PanelLifeTimeStats), 3590, 3600);
+
+        Host.Execute("PanelLifeTimeStats.ButtonExit");
+        ManagerTime.Instance.dateTime = ManagerTime.Instance.dateTime.AddHours(1.01);
+        Host.Execute("click UILevel");
+        Assert.True(gift.gameObject.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 }
