@@ -223,14 +223,13 @@ public class HarvestSettingsTests
         Host.Execute("click ButtonLanguage");
         Engine.Run(0.1f);
         Language title = Host.Find("Title").GetComponent<Language>();
-        title.languageText[1] = "语言";
         Host.Execute("click Chinese");
         Assert.Equal(1, Data.dataLanguage.GetLanguageIndex());
         Assert.Equal("语言", title.GetComponent<Text>().text);
         Assert.Same(setting.languages[1], setting.languageImg.sprite);
         Assert.True(Host.Find("Chinese").transform.Find("Mark").gameObject.activeSelf);
         Assert.False(Host.Find("English").transform.Find("Mark").gameObject.activeSelf);
-        Host.Find("ChangeLanguage(Clone)");
+        Assert.Equal("语言：Chinese", Host.Find("ChangeLanguage(Clone)").GetComponent<TipChangeLanguage>().tipText[0].text);
 
         Host.Execute("click English");
         Assert.Equal("English", Data.dataLanguage.GetSystemLanguage());
