@@ -92,11 +92,11 @@ public class GoldAutomatesProduction : GoodsBase
                 hand.transform.parent = buttonImage.transform;
                 // Raised to order 5 on the Panel layer so the hand draws above the shop panel. The
                 // values are reset to 3 and the Tip layer before it goes back to the pool.
-                hand.transform.GetComponentInChildren<Canvas>().sortingOrder = 5;
-                hand.transform.GetComponentInChildren<Canvas>().sortingLayerName = SortingLayer.Panel.ToString();
+                hand.transform.GetComponentInChildren<Canvas>(true).sortingOrder = 5;
+                hand.transform.GetComponentInChildren<Canvas>(true).sortingLayerName = SortingLayer.Panel.ToString();
                 hand.transform.localPosition = Vector3.zero;
                 hand.transform.localScale = Vector3.one;
-                HandAni = hand.GetComponentInChildren<Animator>();
+                HandAni = hand.GetComponentInChildren<Animator>(true);
             }
             HandAni.SetTrigger("isClick");
         }
@@ -104,8 +104,8 @@ public class GoldAutomatesProduction : GoodsBase
         {
             if (hand != null)
             {
-                hand.transform.GetComponentInChildren<Canvas>().sortingOrder = 3;
-                hand.transform.GetComponentInChildren<Canvas>().sortingLayerName = SortingLayer.Tip.ToString();
+                hand.transform.GetComponentInChildren<Canvas>(true).sortingOrder = 3;
+                hand.transform.GetComponentInChildren<Canvas>(true).sortingLayerName = SortingLayer.Tip.ToString();
                 ManagerBase<ManagerPool>.Instance.prefab.RecycleObject(PrefabType.GuidTipHand, hand);
                 hand = null;
                 HandAni = null;

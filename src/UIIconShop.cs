@@ -25,6 +25,7 @@ public class UIIconShop : UIBase
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         ManagerData.Instance.dataSeed.OnSeedGold += ShowTip;
         ManagerData.Instance.dataGold.OnChangeGold += ShowTip;
+        ManagerData.Instance.dataGold.OnChangeGold += GuidShow;
         ManagerData.Instance.dataGoods.OnGoodsBought += ShowTip;
         // The resting position is captured here. Show slides relative to it, so Show must not move
         // the widget before this line runs.
@@ -63,8 +64,7 @@ public class UIIconShop : UIBase
                 hand.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -50));
                 HandAni = hand.GetComponentInChildren<Animator>();
                 HandAni.SetTrigger("isClick");
-                // This only unsubscribes. Nothing in this file subscribes GuidShow to
-                // OnChangeGold.
+                // Once the hand shows, gold changes no longer need checking.
                 ManagerData.Instance.dataGold.OnChangeGold -= GuidShow;
             }
         }

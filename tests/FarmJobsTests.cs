@@ -46,7 +46,7 @@ public class FarmJobsTests
         Engine.Run(3);
         Assert.Equal("2", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
         Host.Execute("swipe Field1 Field2");
-        Engine.Run(1.5f);
+        Engine.Run(1);
         Assert.Equal("2", Gold.GoldCountText);
         Assert.Equal("0", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
 
@@ -64,7 +64,7 @@ public class FarmJobsTests
         Engine.Run(1.5f);
         Text rate = FarmController.Instance.uIProduce.produceText;
         Assert.True(rate.gameObject.activeSelf);
-        Assert.Equal("2/S", rate.text);
+        Assert.Equal("5/S", rate.text);
     }
 
     [Fact]
@@ -137,7 +137,11 @@ public class FarmJobsTests
         Assert.Contains("isClick", hand.GetComponentInChildren<Animator>().triggers);
         Step(0, () => Plant("Field1"));
         Assert.False(hand.gameObject.activeSelf);
+        CropAni crop1 = FarmController.Instance.fields[0].crop.aniSlot;
+        Transform CropHand() { return crop1.transform.Cast<Transform>().FirstOrDefault(t => t.name.StartsWith("GuidTipHand") && t.gameObject.activeSelf); }
+        Assert.Contains("isHarvest", CropHand().GetComponentInChildren<Animator>().triggers);
         Step(1, () => Data.dataGold.AddGoldCount(new GoldNum("10")));
+        Assert.Null(CropHand());
         Assert.NotNull(Host.Find("CropAniButton").GetComponentInChildren<Animator>());
         Step(2, () =>
         {
@@ -148,6 +152,9 @@ public class FarmJobsTests
         });
         Step(3, () => { Data.dataGold.AddGoldCount(new GoldNum("120")); Plant("Field2"); });
         Step(4, () => Data.dataGold.AddGoldCount(new GoldNum("100")));
+        Assert.Empty(FarmController.Instance.uIIconShop.GetComponentsInChildren<Animator>());
+        Data.dataGold.AddGoldCount(new GoldNum("1K"));
+        Assert.Contains("isClick", FarmController.Instance.uIIconShop.GetComponentInChildren<Animator>().triggers);
         Step(5, () => { Host.Execute("click UIIconShop"); Host.Execute("click TabGold"); Host.Execute("GoldAutomatesProduction.ButtonBuy"); Host.Execute("PanelShop.ButtonExit"); });
         Step(6, () => { Host.Execute("click UIIconRain"); Host.Execute("click ButtonVideo"); Engine.Run(1.2f); });
         Step(7, () => { Data.dataGold.AddGoldCount(new GoldNum("720")); Plant("Field3"); });

@@ -127,6 +127,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void AtTheFifthGuideStepTheShopOpensAndClosesEveryTime()
+    {
+        Game.StartNew();
+        Host.Execute("click Field1");
+        Host.Execute("click CropSlot(Clone)");
+        Data.dataGuid.ChangeGuidTask(5);
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Execute("click UIIconShop");
+            Assert.Equal(PanelType.PanelShop, ManagerPanel.Instance.openedPanelList.Peek().panelType);
+            Host.Execute("click Close");
+            Assert.Empty(ManagerPanel.Instance.openedPanelList);
+            Data.dataGold.AddGoldCount(new GoldNum("1K"));
+        }
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void EachCallerOpensTheShopOnItsTab()
     {
         Game.StartNew();
