@@ -14,6 +14,7 @@ using UnityEngine.UI;
 public static class Host
 {
     private static GameServer server;
+    private static int shownMessages, shownURLs;
 
     /// <summary>Starts the program: a fresh game state, as a new process has, then scene 0.</summary>
     public static void Start()
@@ -26,6 +27,8 @@ public static class Host
         }
         ResetStatics();
         Engine.Reset();
+        shownMessages = 0;
+        shownURLs = Application.openedURLs.Count;
         Engine.RegisterScene((int)SceneName.Main, Scenes.MainScene);
         Engine.RegisterScene((int)SceneName.Farm, Scenes.FarmScene);
         Engine.LoadScene((int)SceneName.Main);
@@ -131,7 +134,8 @@ public static class Host
         Engine.Step(0.05f);
     }
 
-    /// <summary>The screen: the scene, the open panels, every active text and every partly filled bar.</summary>
+    /// <summary>The screen: the scene, the open panels, every active text and every partly filled bar; then the
+    /// platform calls and the addresses opened since the previous show.</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -146,6 +150,10 @@ public static class Host
             foreach (Image image in root.GetComponentsInChildren<Image>())
                 if (image.fillAmount < 1) sb.AppendLine(Path(image.transform) + ": filled " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         }
+        foreach (string call in Platform.Messages.Skip(shownMessages)) sb.AppendLine("platform: " + call);
+        foreach (string url in Application.openedURLs.Skip(shownURLs)) sb.AppendLine("opened: " + url);
+        shownMessages = Platform.Messages.Count;
+        shownURLs = Application.openedURLs.Count;
         return sb.ToString();
     }
 

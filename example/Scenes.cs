@@ -75,6 +75,8 @@ public static class Scenes
             OnClick(addCount.cropAni.GetComponent<Button>(), addCount.ShowCropAddCount);
             OnClick(addCount.cropAddCount.GetComponent<Button>(), addCount.ShowCropAni);
             OnClick(addCount.cropCountSlot.GetComponent<Button>(), addCount.ChangeCropCount);
+            addCount.AddCountTip = Ui("AddCountTip", addCount.gameObject, typeof(Button)).GetComponent<RectTransform>();
+            OnClick(addCount.AddCountTip, addCount.ButtonGoods);
 
             UIIconHarvest harvest = Ui("UIIconHarvest", root, typeof(UIIconHarvest), typeof(Image), typeof(Button)).GetComponent<UIIconHarvest>();
             harvest.HarvestTip = Ui("HarvestTip", harvest.gameObject);
@@ -90,6 +92,8 @@ public static class Scenes
             task.tips = new GameObject[2];
             OnClick(task, task.ButtonTask);
             UIIconSun sun = Ui("UIIconSun", root, typeof(UIIconSun), typeof(Button)).GetComponent<UIIconSun>();
+            sun.collectTip = Ui("CollectTip", sun.gameObject);
+            sun.timeText = Ui("TimeText", sun.collectTip, typeof(Text)).GetComponent<Text>();
             OnClick(sun, sun.ButtonSun);
             UIIconRain rain = Ui("UIIconRain", root, typeof(UIIconRain), typeof(Button)).GetComponent<UIIconRain>();
             OnClick(rain, rain.ButtonRain);

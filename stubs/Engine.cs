@@ -102,7 +102,7 @@ namespace UnityEngine
         /// <summary>Runs the loop for that many seconds of game time in frames of at most step seconds.</summary>
         public static void Run(float seconds, float step = 0.05f)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += step) Step(Math.Min(step, seconds - t));
+            for (double t = 0; t < seconds - 1e-4f; t += step) Step((float)Math.Min(step, seconds - t));
         }
 
         /// <summary>Steps until the condition holds or the game time runs out; returns whether it held.</summary>

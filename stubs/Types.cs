@@ -107,7 +107,7 @@ namespace UnityEngine
         internal static void Reset() { timeDouble = 0; deltaTime = 0; frameCount = 0; }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { Android }
 
     /// <summary>The languages the game names, with the engine's numbers (a button passes the number).</summary>
     public enum SystemLanguage
@@ -130,14 +130,8 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
-                return OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-            }
-        }
+        /// <summary>The game runs inside the phone stand-in (Android.cs).</summary>
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
         /// <summary>The addresses the game asked to open, in order (no browser here).</summary>
         public static readonly System.Collections.Generic.List<string> openedURLs = new System.Collections.Generic.List<string>();

@@ -190,8 +190,11 @@ public class HarvestSettingsTests
         Assert.Contains("saveParam(30)", Platform.Messages);
         Assert.IsType<PanelSetting>(ManagerPanel.Instance.openedPanelList.Peek());
 
-        // The Android back key opens the exit panel (FarmController.Update).
-        ManagerPanel.Instance.EnterPanel(PanelType.PanelExit);
+        // The back key closes the top panel, and with none open brings up the exit panel.
+        Host.Execute("key Escape");
+        Assert.Empty(ManagerPanel.Instance.openedPanelList);
+        Host.Execute("key Escape");
+        Assert.IsType<PanelExit>(Assert.Single(ManagerPanel.Instance.openedPanelList));
         Host.Execute("click Quit");
         Assert.True(Application.quitRequested);
         Assert.Empty(Engine.Errors);
