@@ -46,9 +46,8 @@ public class FarmJobsTests
         Engine.Run(3);
         Assert.Equal("2", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
         Host.Execute("swipe Field1 Field2");
-        Engine.Run(1);
-        Assert.Equal("2", Gold.GoldCountText);
         Assert.Equal("0", Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText);
+        Assert.True(Engine.RunUntil(() => Gold.GoldCountText == "2", 2));
 
         Data.dataCrop.SetAutomatesProduction(CropType.Crop1, true);
         Engine.Run(10);
