@@ -31,9 +31,11 @@ public class CropAni : MonoBehaviour
         audioCount = 0;
         cropType = type;
         fieldIndex = index;
+        // A crop without automation whose timer reached its interval was paid before it was left
+        // and waits for its claim; it is not paid again.
+        isProducing = ManagerBase<ManagerData>.Instance.dataCrop.GetAutomatesProduction(cropType) || ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) < ManagerBase<ManagerData>.Instance.dataCrop.GetTimeInterval(cropType);
         AddCropAni();
         ShowGoldCount();
-        isProducing = true;
         produceInfo.SetActive(true);
         UpdateStartProducing();
         // Only field 0 subscribes to guide changes, because the tutorial hand is shown only there.
@@ -67,12 +69,30 @@ public class CropAni : MonoBehaviour
 
     private void CropAniInit()
     {
-        // Adds the time stored as offline to the saved timer, so growth accumulated while away
-        // pays out on the next production tick.
-        float currentTime = ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) + ManagerBase<ManagerData>.Instance.dataCrop.GetCropOfflineTime(cropType);
-        ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, currentTime);
+        AddOfflineTime();
         cropAni.AnimationState.SetAnimation(0, "create", false);
         cropAni.AnimationState.AddAnimation(0, "standby", true, 0);
+    }
+
+    /// <summary>
+    /// Adds the time stored as offline to the saved timer, so growth accumulated while away
+    /// pays out on the next production tick.
+    /// </summary>
+    private void AddOfflineTime()
+    {
+        float currentTime = ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) + ManagerBase<ManagerData>.Instance.dataCrop.GetCropOfflineTime(cropType);
+        ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, currentTime);
+    }
+
+    /// <summary>
+    /// At a program start the network time arrives after Init: the time away is added then and
+    /// produced at once.
+    /// </summary>
+    internal void OnNetworkTime()
+    {
+        AddOfflineTime();
+        frameCount = 0;
+        UpdateStartProducing();
     }
 
     public void TouchAni()
@@ -121,7 +141,7 @@ public class CropAni : MonoBehaviour
 
     /// <summary>
     /// Runs one production step at Init without waiting for Update. frameCount is only reset to 0
-    /// in ClaimGold, so the step runs only when it is a multiple of 3.
+    /// in ClaimGold and OnNetworkTime, so the step runs only when it is a multiple of 3.
     /// </summary>
     private void UpdateStartProducing()
     {
@@ -163,8 +183,10 @@ public class CropAni : MonoBehaviour
                 ProducingSlow(timeCurrent, timeInterval);
             }
         }
-        // Runs every frame, even when not producing, so the offline timestamp stays current.
-        ManagerBase<ManagerData>.Instance.dataCrop.SetCropOfflineTime(cropType);
+        // Runs every frame, even when not producing, so the offline timestamp stays current once
+        // the network time is known.
+        if (ManagerTime.Instance.isNetworkTimeReady)
+            ManagerBase<ManagerData>.Instance.dataCrop.SetCropOfflineTime(cropType);
     }
 
     /// <summary>

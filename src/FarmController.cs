@@ -75,8 +75,15 @@ public class FarmController : MonoBehaviour
             ManagerPanel.Instance.EnterPanel(PanelType.PanelHarvestSeed);
             ShowTruck();
             truck.SeedTruck();
-        } else  {
+        } else if (ManagerTime.Instance.isNetworkTimeReady) {
             ShowPanelStart();
+        } else {
+            // At a program start the time away is known only when the network time arrives: the
+            // crops produce it then, and the start panel shows what waits.
+            ManagerTime.Instance.notifyNetworkTimeGod = () => {
+                foreach (Crop crop in GetComponentsInChildren<Crop>()) crop.aniSlot.OnNetworkTime();
+                ShowPanelStart();
+            };
         }
         // Subscribed on every Init and never removed here, so a repeated Init adds a duplicate
         // handler.

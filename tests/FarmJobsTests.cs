@@ -175,15 +175,28 @@ public class FarmJobsTests
     }
 
     [Fact]
-    public void StartPanelShowsTheCoinsWaitingFromTheLastRunTheManWalksAndTheLadybirdComes()
+    public void StartPanelShowsTheCoinsWaitingAndMadeWhileAwayTheManWalksAndTheLadybirdComes()
     {
         Game.StartNew();
         Plant("Field1");
-        Engine.Run(5);
+        Engine.Run(2);
         Game.Stop();
+        for (int start = 0; start < 2; start++)
+        {
+            Game.Restart();
+            Assert.Equal("PanelStart(Clone)", ManagerPanel.Instance.openedPanelList.Peek().name);
+            Assert.Equal("2", Host.Find("PanelStart(Clone)").GetComponent<PanelStart>().goldText.text);
+            Game.Stop();
+        }
+
         Game.Restart();
-        Assert.Equal("PanelStart(Clone)", ManagerPanel.Instance.openedPanelList.Peek().name);
-        Assert.Equal(Data.dataCrop.GetHaveProduced(CropType.Crop1).GoldCountText, Host.Find("PanelStart(Clone)").GetComponent<PanelStart>().goldText.text);
+        Host.Execute("PanelStart.ButtonExit");
+        Host.Execute("swipe Field1 Field2");
+        Game.Stop();
+        System.Threading.Thread.Sleep(3000);
+        Game.Restart();
+        Assert.Equal("2", Host.Find("PanelStart(Clone)").GetComponent<PanelStart>().goldText.text);
+        Assert.Equal("2", FarmController.Instance.fields[0].crop.aniSlot.goldText.text);
         Host.Execute("PanelStart.ButtonExit");
         Assert.Empty(ManagerPanel.Instance.openedPanelList);
         Assert.True(Engine.RunUntil(() => GameObject.Find("Man(Clone)") != null, 15));
