@@ -63,8 +63,11 @@ public static class Scenes
             UILevel level = Ui("UILevel", root, typeof(UILevel), typeof(Canvas), typeof(Button)).GetComponent<UILevel>();
             level.levelIcon = Ui("LevelIcon", level.gameObject, typeof(Image)).transform;
             OnClick(level, level.ButtonLevel);
-            Ui("UIProduce", root, typeof(UIProduce), typeof(Canvas));
+            // The widgets that slide in at the fifth guide step rest at their own spots on the left.
+            Ui("UIProduce", root, typeof(UIProduce), typeof(Canvas)).GetComponent<RectTransform>().anchoredPosition = new Vector2(-420, 480);
             UIDiamond diamond = Ui("UIDiamond", root, typeof(UIDiamond), typeof(Canvas), typeof(Button)).GetComponent<UIDiamond>();
+            seed.GetComponent<RectTransform>().anchoredPosition = new Vector2(-420, 560);
+            diamond.GetComponent<RectTransform>().anchoredPosition = new Vector2(-420, 400);
             OnClick(diamond, diamond.ButtonAdd);
 
             UICropAddCount addCount = Ui("UICropAddCount", root, typeof(UICropAddCount)).GetComponent<UICropAddCount>();

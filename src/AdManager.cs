@@ -58,10 +58,11 @@ public class AdManager : MonoBehaviour
         for (int i = 1; i <= temp.Length / 2; i++)
         {
             // The text after '=' becomes part of a local file name, so it must be a plain name
-            // with no path separators or "..". Entries naming this game itself are skipped.
-            if (temp[i * 2 - 2].Split('=')[1] != "tripeaks.solitaire.farm.flowers" && IsPlainFileName(temp[i * 2 - 2].Split('=')[1]))
+            // with no path separators or "..". Entries with no '=' or naming this game itself are
+            // skipped.
+            if (temp[i * 2 - 2].Split('=').Length > 1 && temp[i * 2 - 2].Split('=')[1] != "tripeaks.solitaire.farm.flowers" && IsPlainFileName(temp[i * 2 - 2].Split('=')[1]))
             {
-                Texture2D temptexture = new Texture2D(417, 437);
+                Texture2D temptexture = null;
                 // The cached copy is tried first; only if that read fails is the image downloaded
                 // and written to the cache.
                 WWW tempLEft = new WWW("file:///" + Application.persistentDataPath + "/" + temp[i * 2 - 2].Split('=')[1] + "Pause.png");
@@ -164,9 +165,8 @@ public class AdManager : MonoBehaviour
             string iConUrl = pathMoreGamesText[i * 2];
             string marketUrl = pathMoreGamesText[i * 2 + 1];
             string[] marketParts = marketUrl.Split('=');
-            // An entry with no '=' passes this check, but the later Split('=')[1] then needs an
-            // index that does not exist.
-            if (marketParts.Length > 1 && !IsPlainFileName(marketParts[1]))
+            // An entry with no '=' has no name to cache its icon under, and is skipped too.
+            if (marketParts.Length < 2 || !IsPlainFileName(marketParts[1]))
             {
                 continue;
             }
@@ -186,7 +186,7 @@ public class AdManager : MonoBehaviour
                         isGetBig = true;
                     }
                 }
-                Texture2D temptexture = new Texture2D(417, 437);
+                Texture2D temptexture = null;
                 WWW tempBottomIcon = new WWW("file:///" + Application.persistentDataPath + "/" + marketUrl.Split('=')[1] + ".jpg");
                 yield return tempBottomIcon;
                 bool isLoadTextrue = true;
@@ -230,9 +230,8 @@ public class AdManager : MonoBehaviour
             }
             else if (PlayerPrefs.GetInt(marketUrl) != 0 && !iConUrl.EndsWith("b.jpg"))
             {
-                // This branch is for a market URL already seen; it reuses the most recently loaded
-                // texture, not the one for this URL.
-                iconAllSpriteUsed.Add(Sprite.Create(textureList[textureList.Count - 1], new Rect(0, 0, textureList[textureList.Count - 1].width, textureList[textureList.Count - 1].height), Vector2.zero));
+                // This branch is for a market URL already seen; it reuses the icon loaded for it.
+                iconAllSpriteUsed.Add(downloadPath.Contains(marketUrl) ? iconSprite[downloadPath.IndexOf(marketUrl)] : iconSpriteUsed[downloadPathUsed.IndexOf(marketUrl)]);
                 downloadAllPathUsed.Add(marketUrl);
             }
 

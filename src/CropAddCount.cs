@@ -229,7 +229,7 @@ public class CropAddCount : MonoBehaviour
         // The scale is reset before and after the tween starts, so repeated presses do not stack
         // scales.
         transform.localScale = Vector3.one;
-        transform.DOScale(1.1f, 0.08f).SetLoops(2).Play();
+        transform.DOScale(1.1f, 0.08f).SetLoops(2, LoopType.Yoyo).Play();
 
         transform.localScale = Vector3.one;
 

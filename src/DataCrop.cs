@@ -154,9 +154,8 @@ public class DataCrop
 	/// </summary>
 	public GoldNum GetAddCountPrice(CropType cropType, int fieldIndex, int index)
 	{
-		// Prices still in the base unit skip the discount and the crop's base price and return the
-		// raw curve value.
-		if (this.addCountPriceFieldAdd[fieldIndex][index - 1].goldUnit == (int)GoldUnit.N)
+		// A curve value at the top unit can't be multiplied any further, so it is returned as it is.
+		if (this.addCountPriceFieldAdd[fieldIndex][index - 1].goldUnit == (int)GoldUnit.ZZ)
 		{
 			return this.addCountPriceFieldAdd[fieldIndex][index - 1];
 		}
@@ -311,13 +310,14 @@ public class DataCrop
 
 	public int GetVideoProfitTime()
 	{
-		// Seconds remaining built from day-of-year, hour, minute and second fields; across a year
-		// boundary the day difference goes wrong.
-		return (PlayerPrefs.GetInt("VideoProfitTimeDay") - ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear) * 24 * 3600 + (PlayerPrefs.GetInt("VideoProfitTimeHour") - ManagerBase<ManagerTime>.Instance.dateTime.Hour) * 3600 + (PlayerPrefs.GetInt("VideoProfitTimeMinute") - ManagerBase<ManagerTime>.Instance.dateTime.Minute) * 60 + (PlayerPrefs.GetInt("VideoProfitTimeSecond") - ManagerBase<ManagerTime>.Instance.dateTime.Second);
+		// Seconds remaining built from day-of-year, hour, minute and second fields; the day counts
+		// from its saved year.
+		return ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("VideoProfitTimeYear", ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("VideoProfitTimeDay")) * 24 * 3600 + (PlayerPrefs.GetInt("VideoProfitTimeHour") - ManagerBase<ManagerTime>.Instance.dateTime.Hour) * 3600 + (PlayerPrefs.GetInt("VideoProfitTimeMinute") - ManagerBase<ManagerTime>.Instance.dateTime.Minute) * 60 + (PlayerPrefs.GetInt("VideoProfitTimeSecond") - ManagerBase<ManagerTime>.Instance.dateTime.Second);
 	}
 
 	public void SetVideoProfitTime(int second)
 	{
+		PlayerPrefs.SetInt("VideoProfitTimeYear", ManagerBase<ManagerTime>.Instance.dateTime.Year);
 		PlayerPrefs.SetInt("VideoProfitTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
 		PlayerPrefs.SetInt("VideoProfitTimeHour", ManagerBase<ManagerTime>.Instance.dateTime.Hour);
 		PlayerPrefs.SetInt("VideoProfitTimeMinute", ManagerBase<ManagerTime>.Instance.dateTime.Minute);
@@ -401,11 +401,12 @@ public class DataCrop
 
 	public int GetHarvestTime()
 	{
-		return (PlayerPrefs.GetInt("VideoHarvsetTimeDay") - ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear) * 24 * 3600 + (PlayerPrefs.GetInt("VideoHarvsetTimeHour") - ManagerBase<ManagerTime>.Instance.dateTime.Hour) * 3600 + (PlayerPrefs.GetInt("VideoHarvsetTimeMinute") - ManagerBase<ManagerTime>.Instance.dateTime.Minute) * 60 + (PlayerPrefs.GetInt("VideoHarvsetTimeSecond") - ManagerBase<ManagerTime>.Instance.dateTime.Second);
+		return ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("VideoHarvsetTimeYear", ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("VideoHarvsetTimeDay")) * 24 * 3600 + (PlayerPrefs.GetInt("VideoHarvsetTimeHour") - ManagerBase<ManagerTime>.Instance.dateTime.Hour) * 3600 + (PlayerPrefs.GetInt("VideoHarvsetTimeMinute") - ManagerBase<ManagerTime>.Instance.dateTime.Minute) * 60 + (PlayerPrefs.GetInt("VideoHarvsetTimeSecond") - ManagerBase<ManagerTime>.Instance.dateTime.Second);
 	}
 
 	public void SetHarvestTime(int second)
 	{
+		PlayerPrefs.SetInt("VideoHarvsetTimeYear", ManagerBase<ManagerTime>.Instance.dateTime.Year);
 		PlayerPrefs.SetInt("VideoHarvsetTimeDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
 		PlayerPrefs.SetInt("VideoHarvsetTimeHour", ManagerBase<ManagerTime>.Instance.dateTime.Hour);
 		PlayerPrefs.SetInt("VideoHarvsetTimeMinute", ManagerBase<ManagerTime>.Instance.dateTime.Minute);
@@ -414,13 +415,14 @@ public class DataCrop
 
 	public int GetCropOfflineTime(CropType cropType)
 	{
-		int num = (ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear - PlayerPrefs.GetInt("CropOfflineTimeDay" + cropType)) * 24 * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Hour - PlayerPrefs.GetInt("CropOfflineTimeHour" + cropType)) * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Minute - PlayerPrefs.GetInt("CropOfflineTimeMinute" + cropType)) * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Second - PlayerPrefs.GetInt("CropOfflineTimeSecond" + cropType));
+		int num = -ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("CropOfflineTimeYear" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("CropOfflineTimeDay" + cropType)) * 24 * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Hour - PlayerPrefs.GetInt("CropOfflineTimeHour" + cropType)) * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Minute - PlayerPrefs.GetInt("CropOfflineTimeMinute" + cropType)) * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Second - PlayerPrefs.GetInt("CropOfflineTimeSecond" + cropType));
 		// Negative spans, such as a clock set back, count as zero offline time.
 		return (num <= 0) ? 0 : num;
 	}
 
 	public void SetCropOfflineTime(CropType cropType)
 	{
+		PlayerPrefs.SetInt("CropOfflineTimeYear" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.Year);
 		PlayerPrefs.SetInt("CropOfflineTimeDay" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
 		PlayerPrefs.SetInt("CropOfflineTimeHour" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.Hour);
 		PlayerPrefs.SetInt("CropOfflineTimeMinute" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.Minute);

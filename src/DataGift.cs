@@ -58,9 +58,8 @@ public class DataGift
     internal int GetGiftWaitTime(PanelType panel)
     {
         //状态与倒计时推算到这里来了
-        int dayCount = (PlayerPrefs.GetInt("GiftWaitDay" + panel,
-                              ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear)
-                          - ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear) * 24 * 3600;
+        int dayCount = ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("GiftWaitYear" + panel, ManagerBase<ManagerTime>.Instance.dateTime.Year),
+                              PlayerPrefs.GetInt("GiftWaitDay" + panel, ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear)) * 24 * 3600;
         // The remaining time is summed field by field from the stored day-of-year, hour, minute
         // and second minus the current ones. With no stored key the default equals the current
         // value, so a panel that was never set gives 0.
@@ -75,8 +74,8 @@ public class DataGift
                             - ManagerBase<ManagerTime>.Instance.dateTime.Second) * 1;
 
         // The fields can differ in sign and still give the right total, e.g. a deadline of
-        // 10:00:3620 checked at 10:59:20 gives (0-59)*60 + (3620-20) = 60 seconds. Crossing into a
-        // new year makes the day term negative, because day-of-year starts again at 1.
+        // 10:00:3620 checked at 10:59:20 gives (0-59)*60 + (3620-20) = 60 seconds. The day term
+        // counts from the saved year, so a wait set before New Year ends on time.
         return dayCount + hourCount + minuteCount + secondCount;
     }
 
@@ -86,6 +85,7 @@ public class DataGift
     /// <param name="panel">物体PanelType</param>
     internal void SetGiftWaitTime(PanelType panel)
     {
+        PlayerPrefs.SetInt("GiftWaitYear" + panel, ManagerBase<ManagerTime>.Instance.dateTime.Year);
         PlayerPrefs.SetInt("GiftWaitDay" + panel, ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
         PlayerPrefs.SetInt("GiftWaitHour" + panel, ManagerBase<ManagerTime>.Instance.dateTime.Hour);
         PlayerPrefs.SetInt("GiftWaitMinute" + panel, ManagerBase<ManagerTime>.Instance.dateTime.Minute);

@@ -383,9 +383,9 @@ public class DataGoods
     public void AddGold_AllProfitsPrice(int gold_AllProfitsIndex)
     {
         // Two prices change here: the in-memory one and the saved one, each multiplied by 1000.
-        gold_AllProfitsPrice[gold_AllProfitsIndex] *= 1000f;
         //保存新的价格
         GoldNum newPrice = new GoldNum(PlayerPrefs.GetString("GoldAllProfitsPrice" + gold_AllProfitsIndex, gold_AllProfitsPrice[gold_AllProfitsIndex].GoldCountText3)) * 1000f;
+        gold_AllProfitsPrice[gold_AllProfitsIndex] *= 1000f;
         PlayerPrefs.SetString("GoldAllProfitsPrice" + gold_AllProfitsIndex, newPrice.GoldCountText3);
     }
 

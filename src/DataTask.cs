@@ -70,10 +70,9 @@ public class DataTask
     }
     internal int GetTaskCountdown(int index)
     {
-        // Returns the seconds left until the stored deadline. Differences are taken per field, so
-        // the result is correct across day boundaries only when both times fall in the same year;
-        // across New Year, DayOfYear wraps and the result is hugely negative.
-        int second = (PlayerPrefs.GetInt("TaskCountdownDay" + index) - ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear) * 24 * 3600
+        // Returns the seconds left until the stored deadline. Differences are taken per field; the
+        // day counts from its saved year, so a deadline set before New Year still counts right.
+        int second = ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("TaskCountdownYear" + index, ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("TaskCountdownDay" + index)) * 24 * 3600
                     + (PlayerPrefs.GetInt("TaskCountdownHour" + index) - ManagerBase<ManagerTime>.Instance.dateTime.Hour) * 3600
                     + (PlayerPrefs.GetInt("TaskCountdownMinute" + index) - ManagerBase<ManagerTime>.Instance.dateTime.Minute) * 60
                     + PlayerPrefs.GetInt("TaskCountdownSecond" + index) - ManagerBase<ManagerTime>.Instance.dateTime.Second;
@@ -81,6 +80,7 @@ public class DataTask
     }
     internal void SetTaskCountdown(int index)
     {
+        PlayerPrefs.SetInt("TaskCountdownYear" + index, ManagerBase<ManagerTime>.Instance.dateTime.Year);
         PlayerPrefs.SetInt("TaskCountdownDay" + index, ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
         PlayerPrefs.SetInt("TaskCountdownHour" + index, ManagerBase<ManagerTime>.Instance.dateTime.Hour);
         PlayerPrefs.SetInt("TaskCountdownMinute" + index, ManagerBase<ManagerTime>.Instance.dateTime.Minute);
@@ -228,7 +228,7 @@ public class DataTask
     }
     internal int GetRainbow()
     {
-        int second = (PlayerPrefs.GetInt("RainBowDay") - ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear) * 24 * 3600
+        int second = ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("RainBowYear", ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("RainBowDay")) * 24 * 3600
                     + (PlayerPrefs.GetInt("RainBowHour") - ManagerBase<ManagerTime>.Instance.dateTime.Hour) * 3600
                     + (PlayerPrefs.GetInt("RainBowMinute") - ManagerBase<ManagerTime>.Instance.dateTime.Minute) * 60
                     + PlayerPrefs.GetInt("RainBowSecond") - ManagerBase<ManagerTime>.Instance.dateTime.Second;
@@ -236,11 +236,11 @@ public class DataTask
     }
     internal void SetRainbow()
     {
+        PlayerPrefs.SetInt("RainBowYear", ManagerBase<ManagerTime>.Instance.dateTime.Year);
         PlayerPrefs.SetInt("RainBowDay", ManagerBase<ManagerTime>.Instance.dateTime.DayOfYear);
         PlayerPrefs.SetInt("RainBowHour", ManagerBase<ManagerTime>.Instance.dateTime.Hour);
         PlayerPrefs.SetInt("RainBowMinute", ManagerBase<ManagerTime>.Instance.dateTime.Minute);
-        // Uses the same 12-hour deadline scheme, and the same year-wrap limit, as
-        // SetTaskCountdown.
+        // Uses the same 12-hour deadline scheme as SetTaskCountdown.
         PlayerPrefs.SetInt("RainBowSecond", ManagerBase<ManagerTime>.Instance.dateTime.Second + 43200);
     }
 }

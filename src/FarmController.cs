@@ -367,10 +367,11 @@ public class FarmController : MonoBehaviour
 
     private GameObject ladyBird;
     public void ShowLadyBird() {
-        // The ladybird marker only appears when the seed multiplier is above 1. Each call above 1
-        // takes a new pooled object without recycling the previous one.
+        // The ladybird marker only appears when the seed multiplier is above 1. A pooled object is
+        // taken only when none is held.
         if (ManagerData.Instance.dataSeed.GetHarvestSeedCountMultiple()>1) {
-            ladyBird = ManagerPool.Instance.prefab.GetObject(PrefabType.LadyBird);
+            if (ladyBird == null)
+                ladyBird = ManagerPool.Instance.prefab.GetObject(PrefabType.LadyBird);
             ladyBird.transform.SetParent(transform);
             ladyBird.transform.localScale = Vector3.one*0.7f;
             ladyBird.GetComponent<UIIconLadyBird>().Init();

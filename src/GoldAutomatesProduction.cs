@@ -39,18 +39,17 @@ public class GoldAutomatesProduction : GoodsBase
             // leave a stale hand parented to this button.
             if (hand != null)
             {
-                hand.transform.GetComponentInChildren<Canvas>().sortingOrder = 3;
+                hand.transform.GetComponentInChildren<Canvas>(true).sortingOrder = 3;
+                hand.transform.GetComponentInChildren<Canvas>(true).sortingLayerName = SortingLayer.Tip.ToString();
                 ManagerBase<ManagerPool>.Instance.prefab.RecycleObject(PrefabType.GuidTipHand, hand);
                 hand = null;
                 HandAni = null;
             }
 
-            // Runs again with the gold not yet deducted, so it sees the same affordability as the
-            // check above.
-            GuidTip();
-
             ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
             ManagerBase<ManagerData>.Instance.dataGold.ReduceGoldCount(price);
+            // Runs again with the gold deducted, so a hand shows only if another one is affordable.
+            GuidTip();
             ManagerBase<ManagerData>.Instance.dataCrop.SetAutomatesProduction(cropType, true);
             ManagerBase<ManagerData>.Instance.dataGoods.ChangeGoodsIndex(GoodsType.GoldAutomatesProduction, cropType, 1);
             GetComponentInParent<SlotBase>().Init();

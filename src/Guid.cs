@@ -42,7 +42,7 @@ public class Guid : MonoBehaviour {
                 }
                 break;
             case GuidTaskType.Crop1:
-                if (ManagerBase<ManagerData>.Instance.dataCrop.GetCount(FarmController.farmIndex, CropType.Crop1) > int.Parse(guidValue)) {
+                if (ManagerBase<ManagerData>.Instance.dataCrop.GetCount(FarmController.farmIndex, CropType.Crop1) >= int.Parse(guidValue)) {
                     ManagerBase<ManagerData>.Instance.dataCrop.onChangeCropsCount -= ChangeProgress;
                     ShowGuidState(true);
                 }

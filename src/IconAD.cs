@@ -111,7 +111,7 @@ public class IconAd : UIBase
         {
             Sprite sprite = null;
 
-            Texture2D texture = new Texture2D(80, 80);
+            Texture2D texture = null;
 
             // Takes the text after the first '=' of the store link as the cache file name; a link
             // without '=' throws here.
@@ -182,12 +182,11 @@ public class IconAd : UIBase
         {
             int rankIndex = 0;
 
-            // Compares only neighbours, not against the best so far, so the pick is the last spot
-            // where a count drops, which is not always the minimum.
+            // Each entry is compared with the lowest found so far, so the pick is the minimum.
             for (int i = 0; i < tempURL.Count - 1; i++)
             {
                 //次数越少排得越前
-                if (GetClickADCount(tempURL[i]) > GetClickADCount(tempURL[i + 1]))
+                if (GetClickADCount(tempURL[rankIndex]) > GetClickADCount(tempURL[i + 1]))
                 {
                     rankIndex = i + 1;
                 }

@@ -45,6 +45,17 @@ public class ManagerTime : ManagerBase<ManagerTime>
     }
 
     /// <summary>
+    /// Days from today to the given day of the given year, so a day-of-year saved before New Year
+    /// still counts from its own year. A date from before the network time arrived (year 1)
+    /// counts as this year.
+    /// </summary>
+    internal int DaysTo(int year, int dayOfYear)
+    {
+        int yearDays = year == DateTime.MinValue.Year || dateTime.Year == DateTime.MinValue.Year ? 0 : (new DateTime(year, 1, 1) - new DateTime(dateTime.Year, 1, 1)).Days;
+        return yearDays + dayOfYear - dateTime.DayOfYear;
+    }
+
+    /// <summary>
     /// Retries every 60 s until a request succeeds.
     /// </summary>
     public IEnumerator GetNetworkTimeCoroutine()

@@ -51,6 +51,8 @@ public class PanelHarvest : PanelBase
 
     void ShowTimer()
     {
+        // The buttons follow the countdown too, so the harvest button shows once it ends.
+        ShowUI();
         int sec = ManagerBase<ManagerData>.Instance.dataCrop.GetHarvestTime();
         timerText.gameObject.SetActive(sec > 0);
         // Shown as hours, minutes, seconds; 3725 becomes 1H 02M 05S.

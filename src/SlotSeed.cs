@@ -52,10 +52,9 @@ public class SlotSeed : SlotBase
         if (index < ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count)
         {
             int value = ManagerData.Instance.dataGoods.seed_AllProfitsValue[index];
-            // The +1 makes the cycle roll over one purchase early. With 5 values, index 4 gives
-            // index 4 and count 1, so the price is ×10 already. From 30 cycles on, the offer is
-            // dropped.
-            int count = (ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAllProfits) + 1) / ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count;
+            // Each full cycle through the values multiplies the price by 10. From 30 cycles on, the
+            // offer is dropped.
+            int count = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAllProfits) / ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count;
             GoldNum proie = ManagerData.Instance.dataGoods.seed_AllProfitsPrice[index];
             if (count < 30)
             {

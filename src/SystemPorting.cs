@@ -115,8 +115,8 @@ public class SystemPorting {
     {
         try
         {
-            AndroidJavaClass activitys = new AndroidJavaClass(androidPkg);
-            activitys.CallStatic("saveParam", msg);
+            using (AndroidJavaClass activitys = new AndroidJavaClass(androidPkg))
+                activitys.CallStatic("saveParam", msg);
         }
         catch
         {
@@ -132,8 +132,8 @@ public class SystemPorting {
 
         try
         {
-            AndroidJavaClass activitys = new AndroidJavaClass(androidPkg);
-            activitys.CallStatic("sendStatistics", msg);
+            using (AndroidJavaClass activitys = new AndroidJavaClass(androidPkg))
+                activitys.CallStatic("sendStatistics", msg);
         }
         catch
         {

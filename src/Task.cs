@@ -184,41 +184,30 @@ public class Task : MonoBehaviour {
                 break;
             case TaskType.Weather:
                 taskType = TaskType.Weather;
-                // Subscribes only when the event has no handlers yet, so repeated ShowTask calls
-                // don't stack duplicates; a handler added by any other listener also blocks this
-                // one.
-                if (ManagerData.Instance.dataVideo.OnAddVideo == null)
-                {
-                    ManagerData.Instance.dataVideo.OnAddVideo += ChangeProgress;
-                }
+                // Removed before it is added, so repeated ShowTask calls don't stack duplicates and
+                // other listeners on the same event don't block this one.
+                ManagerData.Instance.dataVideo.OnAddVideo -= ChangeProgress;
+                ManagerData.Instance.dataVideo.OnAddVideo += ChangeProgress;
                 break;
             case TaskType.Harvest:
                 taskType = TaskType.Harvest;
-                if (ManagerData.Instance.dataSeed.OnChangeHarvest == null)
-                {
-                    ManagerData.Instance.dataSeed.OnChangeHarvest += ChangeProgress;
-                }
+                ManagerData.Instance.dataSeed.OnChangeHarvest -= ChangeProgress;
+                ManagerData.Instance.dataSeed.OnChangeHarvest += ChangeProgress;
                 break;
             case TaskType.Seed:
                 taskType = TaskType.Seed;
-                if (ManagerData.Instance.dataSeed.OnChangeSeed == null)
-                {
-                    ManagerData.Instance.dataSeed.OnChangeSeed += ChangeProgress;
-                }
+                ManagerData.Instance.dataSeed.OnChangeSeed -= ChangeProgress;
+                ManagerData.Instance.dataSeed.OnChangeSeed += ChangeProgress;
                 break;
             case TaskType.Crop2:
                 taskType = TaskType.Crop2;
-                if (ManagerData.Instance.dataCrop.onChangeCropsCount == null)
-                {
-                    ManagerData.Instance.dataCrop.onChangeCropsCount += ChangeProgress;
-                }
+                ManagerData.Instance.dataCrop.onChangeCropsCount -= ChangeProgress;
+                ManagerData.Instance.dataCrop.onChangeCropsCount += ChangeProgress;
                 break;
             case TaskType.Coins:
                 taskType = TaskType.Coins;
-                if (ManagerData.Instance.dataGold.OnReduceGold == null)
-                {
-                    ManagerData.Instance.dataGold.OnReduceGold += ChangeProgress;
-                }
+                ManagerData.Instance.dataGold.OnReduceGold -= ChangeProgress;
+                ManagerData.Instance.dataGold.OnReduceGold += ChangeProgress;
                 break;
             case TaskType.Field:
                 taskType = TaskType.Field;
@@ -233,76 +222,56 @@ public class Task : MonoBehaviour {
                     }
                 }
                 ManagerData.Instance.dataTask.ChangeTaskCount(taskIndex, fieldCount.ToString());
-                if (ManagerData.Instance.dataField.OnUnlockedFieldCount == null)
-                {
-                    ManagerData.Instance.dataField.OnUnlockedFieldCount += ChangeProgress;
-                }
+                ManagerData.Instance.dataField.OnUnlockedFieldCount -= ChangeProgress;
+                ManagerData.Instance.dataField.OnUnlockedFieldCount += ChangeProgress;
                 break;
             case TaskType.Diamond:
                 taskType = TaskType.Diamond;
-                if (ManagerData.Instance.dataDiamond.OnAddDiamond == null)
-                {
-                    ManagerData.Instance.dataDiamond.OnAddDiamond += ChangeProgress;
-                }
+                ManagerData.Instance.dataDiamond.OnAddDiamond -= ChangeProgress;
+                ManagerData.Instance.dataDiamond.OnAddDiamond += ChangeProgress;
                 break;
             case TaskType.Voice:
                 taskType = TaskType.Voice;
-                if (ManagerData.Instance.dataVolume.OnChangeVolume == null)
-                {
-                    ManagerData.Instance.dataVolume.OnChangeVolume += ChangeProgress;
-                }
+                ManagerData.Instance.dataVolume.OnChangeVolume -= ChangeProgress;
+                ManagerData.Instance.dataVolume.OnChangeVolume += ChangeProgress;
                 break;
             case TaskType.Sunny:
                 taskType = TaskType.Sunny;
-                if (ManagerData.Instance.dataVideo.OnAddVideo == null)
-                {
-                    ManagerData.Instance.dataVideo.OnAddVideo += ChangeProgress;
-                }
+                ManagerData.Instance.dataVideo.OnAddVideo -= ChangeProgress;
+                ManagerData.Instance.dataVideo.OnAddVideo += ChangeProgress;
                 break;
             case TaskType.FindBox:
                 taskType = TaskType.FindBox;
-                if (ManagerData.Instance.dataGoods.OnChangeBox == null)
-                {
-                    ManagerData.Instance.dataGoods.OnChangeBox += ChangeProgress;
-                }
+                ManagerData.Instance.dataGoods.OnChangeBox -= ChangeProgress;
+                ManagerData.Instance.dataGoods.OnChangeBox += ChangeProgress;
                 break;
             case TaskType.Upgrade:
                 taskType = TaskType.Upgrade;
                 break;
             case TaskType.OpenBox:
                 taskType = TaskType.OpenBox;
-                if (ManagerData.Instance.dataGoods.OnOpenBox == null)
-                {
-                    ManagerData.Instance.dataGoods.OnOpenBox += ChangeProgress;
-                }
+                ManagerData.Instance.dataGoods.OnOpenBox -= ChangeProgress;
+                ManagerData.Instance.dataGoods.OnOpenBox += ChangeProgress;
                 break;
             case TaskType.Crop4:
                 taskType = TaskType.Crop4;
-                if (ManagerData.Instance.dataCrop.onChangeCropsCount == null)
-                {
-                    ManagerData.Instance.dataCrop.onChangeCropsCount += ChangeProgress;
-                }
+                ManagerData.Instance.dataCrop.onChangeCropsCount -= ChangeProgress;
+                ManagerData.Instance.dataCrop.onChangeCropsCount += ChangeProgress;
                 break;
             case TaskType.SunnyCoin:
                 taskType = TaskType.SunnyCoin;
-                if (FarmController.Instance.OnCollectSunnyCoin == null)
-                {
-                    FarmController.Instance.OnCollectSunnyCoin += ChangeProgress;
-                }
+                FarmController.Instance.OnCollectSunnyCoin -= ChangeProgress;
+                FarmController.Instance.OnCollectSunnyCoin += ChangeProgress;
                 break;
             case TaskType.SeedUpgrade:
                 taskType = TaskType.SeedUpgrade;
-                if (ManagerData.Instance.dataSeed.OnReduceSeed == null)
-                {
-                    ManagerData.Instance.dataSeed.OnReduceSeed += ChangeProgress;
-                }
+                ManagerData.Instance.dataSeed.OnReduceSeed -= ChangeProgress;
+                ManagerData.Instance.dataSeed.OnReduceSeed += ChangeProgress;
                 break;
             case TaskType.DiamondUpgrade:
                 taskType = TaskType.DiamondUpgrade;
-                if (ManagerData.Instance.dataDiamond.OnReduceDiamond == null)
-                {
-                    ManagerData.Instance.dataDiamond.OnReduceDiamond += ChangeProgress;
-                }
+                ManagerData.Instance.dataDiamond.OnReduceDiamond -= ChangeProgress;
+                ManagerData.Instance.dataDiamond.OnReduceDiamond += ChangeProgress;
                 break;
             default:
                 break;

@@ -105,6 +105,7 @@ public class TaskSolt : MonoBehaviour {
             RainBow[i].SetActive(i == (int)taskState);
         }
         if (taskState == TaskState.DonotCollect) {
+            DonotRainbow.transform.DOKill();
             DonotRainbow.transform.DOScale(Vector3.one * .9f,1.5f).Play().SetLoops(-1,LoopType.Yoyo).SetAutoKill(false);
         }
     }

@@ -17,11 +17,10 @@ public class UIDiamond : UIBase
         // Subscribed in Init with no unsubscribe shown, so Init must run only once per instance.
         ManagerData.Instance.dataDiamond.OnDiamondGold += ShowDiamondCount;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        // Runs before vector is captured, so a hide slide started here aims for 300 left of zero,
-        // not of the real resting spot.
+        // The resting spot is captured before GuidShow, so a hide slide aims 300 left of it.
+        vector = (Vector3)rectTransform.anchoredPosition;
         GuidShow();
         ShowDiamondCount();
-        vector = (Vector3)rectTransform.anchoredPosition;
 
     }
     void GuidShow()

@@ -6,10 +6,12 @@ public class UIGold : UIBase
 {
     public Transform goldIcon;
     public Text goldText;
+    Vector3 vector;
 
     internal override void Init()
     {
         base.Init();
+        vector = rectTransform.anchoredPosition;
         FarmController.Instance.uIGold = this;
         ManagerData.Instance.dataGold.OnChangeGold +=ShowGoldCount;
         ShowGoldCount();
@@ -23,13 +25,12 @@ public class UIGold : UIBase
         isShow = show;
         if (show)
         {
-            // Slides relative to wherever it is now, so two shows without a hide between them are
-            // blocked only by the isShow check.
-            rectTransform.DOAnchorPosX(rectTransform.anchoredPosition.x + 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            // Slides to the resting spot captured in Init, so a slide cut short ends there too.
+            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(rectTransform.anchoredPosition.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(vector.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

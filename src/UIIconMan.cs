@@ -77,6 +77,7 @@ public class UIIconMan : UIBase
                 // Stopping mid-walk resets the figure to standing at the middle point so it
                 // resumes from a known state.
                 StopCoroutine("Move");
+                man1Ani.rectTransform.DOKill();
                 man1Ani.AnimationState.SetAnimation(0, "standing", true);
                 man1Ani.rectTransform.anchoredPosition = MidleVector;
                 ManisMove = false;

@@ -225,9 +225,8 @@ public class UIIconShop : UIBase
         int goodsIndex11 = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAllProfits) % ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count;
         if (goodsIndex11 < ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count)
         {
-            // The tier uses (index+1)/count. With a table of 10, index 9 gives tier 1, so the ×10
-            // step starts one purchase earlier than the modulo wrap.
-            int index = (ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAllProfits) + 1) / ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count;
+            // The tier is the number of full cycles through the table, as in SlotSeed.
+            int index = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAllProfits) / ManagerData.Instance.dataGoods.seed_AllProfitsValue.Count;
             GoldNum price = ManagerData.Instance.dataGoods.seed_AllProfitsPrice[goodsIndex11];
             
             // From tier 30 on, no tip is raised for this upgrade. Inside this branch index is

@@ -142,7 +142,7 @@ public class UIIconSun : UIBase
 
         GetComponent<RectTransform>().DOAnchorPos(new Vector2(0,  -300), 1).Play().OnComplete(() =>
         {
-            transform.DOScale(Vector3.one * 1.1f, 0.1f).Play().SetLoops(25, LoopType.Yoyo);
+            transform.DOScale(Vector3.one * 1.1f, 0.1f).Play().SetLoops(26, LoopType.Yoyo);
         });
         // A 3.5 s wait covers the 3 s count-up plus some margin before the icon returns.
         yield return new WaitForSeconds(3.5f);

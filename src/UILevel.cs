@@ -10,10 +10,12 @@ public class UILevel : UIBase
     public Image levelSlider;
     public Text levelText;
     GameObject upgrade;
+    Vector3 vector;
 
     internal override void Init()
     {
         base.Init();
+        vector = rectTransform.anchoredPosition;
         FarmController.Instance.uILevel = this;
         ManagerData.Instance.dataLevel.OnChangeLevel += ShowLevel;
         ManagerData.Instance.dataLevel.OnAddLevel += ShowUpgradeTip;
@@ -29,13 +31,12 @@ public class UILevel : UIBase
         isShow = show;       
         if (show)
         {
-            // Slides relative to the current position, not a stored one. The isShow guard keeps
-            // repeated calls from drifting it.
-            rectTransform.DOAnchorPosX(rectTransform.anchoredPosition.x + 300, 0.5f).Play().SetEase(Ease.OutQuad);
+            // Slides to the resting spot captured in Init, so a slide cut short ends there too.
+            rectTransform.DOAnchorPosX(vector.x, 0.5f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(rectTransform.anchoredPosition.x - 300, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(vector.x - 300, 0.5f).Play().SetEase(Ease.OutQuad);
         }
     }
 

@@ -13,10 +13,9 @@ public class UIProduce : UIBase
         base.Init();
         FarmController.Instance.uIProduce = this;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        // vector is still zero here, so a slide started by this call targets an offset from zero
-        // rather than the rest position.
-        GuidShow();
+        // The resting spot is captured before GuidShow, so a slide started there targets it.
         vector = rectTransform.anchoredPosition;
+        GuidShow();
         InvokeRepeating("ShowProduce", 0, 1);
     }
 

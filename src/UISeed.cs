@@ -16,11 +16,10 @@ public class UISeed : UIBase
         FarmController.Instance.uISeed = this;
         ManagerData.Instance.dataSeed.OnSeedGold += ShowSeedCount;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        // This runs before vector is captured, so a slide started here targets an offset from
-        // zero.
+        // The resting spot is captured before GuidShow, so a slide started there targets it.
+        vector = rectTransform.anchoredPosition;
         GuidShow();
         ShowSeedCount();
-        vector = rectTransform.anchoredPosition;
     }
 
     void GuidShow()

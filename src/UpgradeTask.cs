@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Progress is the level gain since Init, added onto the stored count.
+/// Progress is each level gain, added onto the stored count.
 /// </summary>
 public class UpgradeTask : TasksBase {
 
@@ -36,9 +36,9 @@ public class UpgradeTask : TasksBase {
         if (ManagerData.Instance.dataTask.GetTaskState(taskIndex) == TaskState.Wait || (ManagerPanel.Instance.openedPanelList.Count!=0&& ManagerPanel.Instance.openedPanelList.Peek().panelType==PanelType.PanelTask)) {
             return;
         }
-        // Adds the whole gain since Init on every level event without resetting the base level, so
-        // each new level also re-adds the earlier gain.
+        // Adds the gain since the last counted level, which then becomes the base.
         int leftCount = int.Parse(ManagerData.Instance.dataTask.GetTaskCount(taskIndex)) + (ManagerData.Instance.dataLevel.GetLevel() - level);
+        level = ManagerData.Instance.dataLevel.GetLevel();
         ManagerData.Instance.dataTask.ChangeTaskCount(taskIndex,leftCount.ToString());
         ShowProgress();
     }

@@ -8,10 +8,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
         public AndroidJavaObject(string className) { this.className = className; }
+        public void Dispose() { }
 
         public void CallStatic(string methodName, params object[] args)
         {

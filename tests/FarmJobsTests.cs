@@ -76,6 +76,7 @@ public class FarmJobsTests
         Engine.Run(0.5f);
         CropAddCount slot = FarmController.Instance.fields[0].crop.addCountSlot;
         string price = slot.priceText.text;
+        Assert.Equal("10", price);
         Host.Execute("tap AddCountSlot");
         Assert.Equal(2, Data.dataCrop.GetCount(0, CropType.Crop1));
         Assert.Equal((new GoldNum("100") - new GoldNum(price)).GoldCountText, Gold.GoldCountText);
@@ -144,6 +145,7 @@ public class FarmJobsTests
         Assert.NotNull(Host.Find("CropAniButton").GetComponentInChildren<Animator>());
         Step(2, () =>
         {
+            Data.dataGold.AddGoldCount(new GoldNum("100"));
             Host.Execute("click CropAniButton");
             for (int i = 0; i < 4; i++) { Engine.Run(0.4f); Host.Execute("tap AddCountSlot"); }
             Engine.Run(0.4f);

@@ -202,12 +202,12 @@ public class ShopTests
         SlotSeed seed = Host.Find("SlotSeed").GetComponent<SlotSeed>();
         GoldNum PriceOf(GoodsType type) { return seed.goodsList[seed.goodsTypeList.IndexOf(type)].GetComponent<GoodsBase>().price; }
 
-        // All-crop profits (prices 2,5,10,20): the fourth tier already costs tenfold, the fifth starts the table again
-        // at x10. More crops (3 tiers): the fourth starts its table again at x1000.
+        // All-crop profits (prices 2,5,10,20): the fourth tier costs 20, the fifth starts the table again at x10.
+        // More crops (3 tiers): the fourth starts its table again at x1000.
         Data.dataGoods.SetGoodsIndex(GoodsType.SeedAllProfits, 3);
         Data.dataGoods.SetGoodsIndex(GoodsType.SeedAddCropCount, CropType.Crop1, 3);
         Host.Execute("click TabSeed");
-        Assert.Equal("200", PriceOf(GoodsType.SeedAllProfits).GoldCountText);
+        Assert.Equal("20", PriceOf(GoodsType.SeedAllProfits).GoldCountText);
         Assert.Equal((Data.dataGoods.seed_AddCountPrice[0][0] * 1000).GoldCountText, PriceOf(GoodsType.SeedAddCropCount).GoldCountText);
         Data.dataGoods.SetGoodsIndex(GoodsType.SeedAllProfits, 4);
         Host.Execute("click TabSeed");
