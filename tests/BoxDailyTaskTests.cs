@@ -212,6 +212,20 @@ public class BoxDailyTaskTests
         NextHours(12);
         Assert.Equal(TaskState.DonotCollect, data.dataTask.GetTaskState(0));
         Assert.Equal("Change the sound 1 times", next.TaskText.text);
+
+        // A goal skipped on New Year's Eve is followed twelve hours later, in the new year, by a level goal
+        // that counts each level gained once.
+        data.dataTask.AddTasksLength(7);
+        ManagerTime.Instance.dateTime = new System.DateTime(2026, 12, 31, 20, 0, 0);
+        Press(next.UpdateGoalBtn.gameObject);
+        Assert.Equal(TaskState.Wait, data.dataTask.GetTaskState(0));
+        NextHours(12);
+        Assert.Equal(TaskState.DonotCollect, data.dataTask.GetTaskState(0));
+        Assert.Equal(TaskType.Upgrade, data.dataTask.GetTaskType(0));
+        Host.Execute("PanelGoal.ButtonExit");
+        data.dataLevel.AddLevel(1);
+        data.dataLevel.AddLevel(1);
+        Assert.Equal("2", data.dataTask.GetTaskCount(0));
         Assert.Empty(Engine.Errors);
     }
 

@@ -58,9 +58,14 @@ public class FarmJobsTests
     public void ProduceBarShowsTheFarmsRateFromTheFifthGuideStep()
     {
         Game.StartNew();
+        // Seeds, rate and diamonds wait 300 left of their resting spots (x -420 in the scene) until then.
+        RectTransform[] slid = new Component[] { FarmController.Instance.uISeed, FarmController.Instance.uIProduce, FarmController.Instance.uIDiamond }
+            .Select(c => c.GetComponent<RectTransform>()).ToArray();
+        Assert.All(slid, r => Assert.Equal(-720, r.anchoredPosition.x, 1));
         Plant("Field1");
         Data.dataGuid.ChangeGuidTask(5);
         Engine.Run(1.5f);
+        Assert.All(slid, r => Assert.Equal(-420, r.anchoredPosition.x, 1));
         Text rate = FarmController.Instance.uIProduce.produceText;
         Assert.True(rate.gameObject.activeSelf);
         Assert.Equal("5/S", rate.text);
@@ -204,6 +209,17 @@ public class FarmJobsTests
         Assert.True(Engine.RunUntil(() => GameObject.Find("Man(Clone)") != null, 15));
         Data.dataSeed.ChangeHavestSeedCountMutiple(2);
         Assert.Contains("0:shop", Host.Find("LadyBird(Clone)").GetComponent<UIIconLadyBird>().ladyBirdAni.AnimationState.history);
+    }
+
+    [Fact]
+    public void TimeAwayOverNewYearCountsOnlyTheSecondsAway()
+    {
+        Game.StartNew();
+        Assert.True(Engine.RunUntil(() => ManagerTime.Instance.isNetworkTimeReady, 5), "no network time");
+        ManagerTime.Instance.dateTime = new System.DateTime(2026, 12, 31, 23, 59, 50);
+        Data.dataCrop.SetCropOfflineTime(CropType.Crop1);
+        ManagerTime.Instance.dateTime = new System.DateTime(2027, 1, 1, 0, 0, 10);
+        Assert.Equal(20, Data.dataCrop.GetCropOfflineTime(CropType.Crop1));
     }
 
     [Fact]
