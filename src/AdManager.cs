@@ -52,20 +52,20 @@ public class AdManager : MonoBehaviour
         // The reply alternates key and image URL, separated by '*': even indexes hold "key=name",
         // the odd index after each holds the image URL. A trailing odd item is ignored by Length /
         // 2.
-        string[] temp = www.text.Split('*');
+        string[] entries = www.text.Split('*');
         leftAdSprite = new List<Sprite>();
         leftAdUrl = new List<string>();
-        for (int i = 1; i <= temp.Length / 2; i++)
+        for (int i = 1; i <= entries.Length / 2; i++)
         {
             // The text after '=' becomes part of a local file name, so it must be a plain name
             // with no path separators or "..". Entries with no '=' or naming this game itself are
             // skipped.
-            if (temp[i * 2 - 2].Split('=').Length > 1 && temp[i * 2 - 2].Split('=')[1] != "tripeaks.solitaire.farm.flowers" && IsPlainFileName(temp[i * 2 - 2].Split('=')[1]))
+            if (entries[i * 2 - 2].Split('=').Length > 1 && entries[i * 2 - 2].Split('=')[1] != "tripeaks.solitaire.farm.flowers" && IsPlainFileName(entries[i * 2 - 2].Split('=')[1]))
             {
                 Texture2D temptexture = null;
                 // The cached copy is tried first; only if that read fails is the image downloaded
                 // and written to the cache.
-                WWW tempLEft = new WWW("file:///" + Application.persistentDataPath + "/" + temp[i * 2 - 2].Split('=')[1] + "Pause.png");
+                WWW tempLEft = new WWW("file:///" + Application.persistentDataPath + "/" + entries[i * 2 - 2].Split('=')[1] + "Pause.png");
                 yield return tempLEft;
                 bool isLoadTextrue = true;
                 if (tempLEft.error == null)
@@ -74,13 +74,13 @@ public class AdManager : MonoBehaviour
                 }
                 else
                 {
-                    WWW tempTexture = new WWW(temp[i * 2 - 1]);
+                    WWW tempTexture = new WWW(entries[i * 2 - 1]);
                     yield return tempTexture;
                     if (tempTexture.error == null)
                     {
                         temptexture = tempTexture.texture;
                         byte[] menderByte = temptexture.EncodeToPNG();
-                        File.WriteAllBytes(Application.persistentDataPath + "/" + temp[i * 2 - 2].Split('=')[1] + "Pause.png", menderByte);
+                        File.WriteAllBytes(Application.persistentDataPath + "/" + entries[i * 2 - 2].Split('=')[1] + "Pause.png", menderByte);
                     }
                     else
                     {
@@ -92,7 +92,7 @@ public class AdManager : MonoBehaviour
                     // The pivot is at the bottom-left corner (Vector2.zero).
                     Sprite tempSprite = Sprite.Create(temptexture, new Rect(0, 0, temptexture.width, temptexture.height), Vector2.zero);
                     leftAdSprite.Add(tempSprite);
-                    leftAdUrl.Add(temp[i * 2 - 2].Trim());
+                    leftAdUrl.Add(entries[i * 2 - 2].Trim());
                 }
             }
             // Half-second pause between entries, including skipped ones.
@@ -141,9 +141,9 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public IEnumerator LoadMoreGames()
     {
-        WWW text = new WWW(pathMoreGames);
-        yield return text;
-        pathMoreGamesText = text.text.Trim().Split('*');
+        WWW request = new WWW(pathMoreGames);
+        yield return request;
+        pathMoreGamesText = request.text.Trim().Split('*');
         StartCoroutine(LoadMoreGamesTexture());
     }
 

@@ -27,8 +27,8 @@ public class CoinsTask : TasksBase {
     {
         if (ManagerBase<ManagerData>.Instance.dataTask.GetTaskState(taskIndex) == TaskState.Wait)
             return;
-        GoldNum tem = new GoldNum(ManagerBase<ManagerData>.Instance.dataTask.GetTaskCount(taskIndex)) + new GoldNum(value);
-        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskCount(taskIndex, tem.GoldCountText3);
+        GoldNum total = new GoldNum(ManagerBase<ManagerData>.Instance.dataTask.GetTaskCount(taskIndex)) + new GoldNum(value);
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskCount(taskIndex, total.GoldCountText3);
         ShowProgress();
     }
 }

@@ -201,15 +201,15 @@ public class CropAni : MonoBehaviour
         {
             // Pays out every whole interval elapsed at once. For example, with a 0.2 s interval
             // and 0.5 s elapsed, 2 payouts are made and 0.1 s carries over.
-            int tempValue = (int)(ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) / timeInterval);
-            if (tempValue < 0.0f)
+            int payoutCount = (int)(ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) / timeInterval);
+            if (payoutCount < 0.0f)
             {
                 ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, 0f);
-                tempValue = 1;
+                payoutCount = 1;
             }
 
-            ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) - timeInterval * tempValue);
-            ManagerBase<ManagerData>.Instance.dataCrop.AddHaveProduced(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetProduce(cropType) * tempValue);
+            ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) - timeInterval * payoutCount);
+            ManagerBase<ManagerData>.Instance.dataCrop.AddHaveProduced(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetProduce(cropType) * payoutCount);
             ShowGoldCount();
         }
         else
@@ -230,16 +230,16 @@ public class CropAni : MonoBehaviour
 
         if (ManagerBase<ManagerData>.Instance.dataCrop.GetAutomatesProduction(cropType))
         {
-            int tempValue = (int)(ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) / timeInterval);
+            int payoutCount = (int)(ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) / timeInterval);
 
-            if (tempValue < 0.0f)
+            if (payoutCount < 0.0f)
             {
                 ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, 0f);
-                tempValue = 1;
+                payoutCount = 1;
             }
 
-            ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) - timeInterval * tempValue);
-            ManagerBase<ManagerData>.Instance.dataCrop.AddHaveProduced(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetProduce(cropType) * tempValue);
+            ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType) - timeInterval * payoutCount);
+            ManagerBase<ManagerData>.Instance.dataCrop.AddHaveProduced(cropType, ManagerBase<ManagerData>.Instance.dataCrop.GetProduce(cropType) * payoutCount);
             ShowGoldCount();
         }
         else
@@ -308,7 +308,7 @@ public class CropAni : MonoBehaviour
         // Cycles through 1, 2, 3, 0; the alternate sound plays on every fourth tap.
         if (audioCount > 3)
             audioCount = 0;
-        ManagerAudio.Instance.PlaySound((SoundName)(audioCount == 3?17:5));
+        ManagerAudio.Instance.PlaySound(audioCount == 3?SoundName.CliamGoldCrop:SoundName.Collect);
 
         GameObject cropSingle = ManagerBase<ManagerPool>.Instance.prefab.GetObject(PrefabType.CropSingle);
         cropSingle.GetComponent<Image>().enabled = true;

@@ -10,9 +10,9 @@ public class CropsTask : TasksBase
         ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskType(taskIndex, TaskType.Crop2);
 
         ManagerBase<ManagerData>.Instance.dataField.OnUnlockedFieldCount += new System.Action<string>(ChangeProgress);
-        var tem = Random.Range(0, ManagerBase<ManagerData>.Instance.dataTask.tasksDiamondCount.Count);
-        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskDiamondCount(taskIndex, ManagerBase<ManagerData>.Instance.dataTask.tasksDiamondCount[tem]);
-        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskExperenceCount(taskIndex, ManagerBase<ManagerData>.Instance.dataTask.tasksExperenceCount[tem]);
+        var rewardIndex = Random.Range(0, ManagerBase<ManagerData>.Instance.dataTask.tasksDiamondCount.Count);
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskDiamondCount(taskIndex, ManagerBase<ManagerData>.Instance.dataTask.tasksDiamondCount[rewardIndex]);
+        ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskExperenceCount(taskIndex, ManagerBase<ManagerData>.Instance.dataTask.tasksExperenceCount[rewardIndex]);
         ShowTask();
     }
 

@@ -117,7 +117,7 @@ public class DailyBonusSlot : MonoBehaviour
 					float currentTime = ManagerBase<ManagerData>.Instance.dataCrop.GetCurrentTime(cropType);
 					// bonusValue counts hours; "2" adds 7200 seconds to the production timer of
 					// every crop with a nonzero count on the current farm.
-					ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, currentTime + (float)(int.Parse(bonusValue) * 60 * 60));
+					ManagerBase<ManagerData>.Instance.dataCrop.SetCurrentTime(cropType, currentTime + int.Parse(bonusValue) * 60 * 60);
 				}
 			}
 			FarmController.Instance.uITip.AddTip(TipType.MoveColck, CropType.Crop1, bonusValue);

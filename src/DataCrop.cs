@@ -51,35 +51,29 @@ public class DataCrop
 		// row 8 grows by 1.9.
 		for (int i = 0; i < this.addCountPriceFieldAdd.GetLength(0); i++)
 		{
-			GoldNum[] array = new GoldNum[this.maxCropCount];
-			array[0] = new GoldNum("1");
-			float num = 1.1f + (float)i * 0.1f;
-			for (int j = 1; j < array.Length; j++)
+			GoldNum[] curve = new GoldNum[this.maxCropCount];
+			curve[0] = new GoldNum("1");
+			float growth = 1.1f + i * 0.1f;
+			for (int j = 1; j < curve.Length; j++)
 			{
-				array[j] = array[j - 1] * num;
+				curve[j] = curve[j - 1] * growth;
 			}
-			this.addCountPriceFieldAdd[i] = array;
+			this.addCountPriceFieldAdd[i] = curve;
 		}
 		XmlDocument xmlDocument = new XmlDocument();
 		TextAsset textAsset = (TextAsset)Resources.Load("Data/FixedData");
 		xmlDocument.LoadXml(textAsset.text);
-		XmlNode xmlNode = xmlDocument.SelectSingleNode("FixedData").SelectSingleNode("CropData");
-		int num2 = ManagerData.cropCount;
-		for (int k = 0; k < num2; k++)
+		XmlNode cropData = xmlDocument.SelectSingleNode("FixedData").SelectSingleNode("CropData");
+		for (int k = 0; k < ManagerData.cropCount; k++)
 		{
 			// Each CropType name must exist as a child element of CropData; lists are filled in
 			// enum order so the enum value indexes them.
-			XmlNode xmlNode2 = xmlNode.SelectSingleNode(((CropType)k).ToString());
-			int item = int.Parse(xmlNode2.SelectSingleNode("Quality").InnerText);
-			this.cropQuality.Add(item);
-			int item2 = int.Parse(xmlNode2.SelectSingleNode("Field").InnerText);
-			this.cropField.Add(item2);
-			GoldNum item3 = new GoldNum(xmlNode2.SelectSingleNode("Produce").InnerText);
-			this.produce.Add(item3);
-			float item4 = float.Parse(xmlNode2.SelectSingleNode("ProduceInterval").InnerText);
-			this.produceInterval.Add(item4);
-			GoldNum item5 = new GoldNum(xmlNode2.SelectSingleNode("AddCountPrice").InnerText);
-			this.addCountPrice.Add(item5);
+			XmlNode cropNode = cropData.SelectSingleNode(((CropType)k).ToString());
+			this.cropQuality.Add(int.Parse(cropNode.SelectSingleNode("Quality").InnerText));
+			this.cropField.Add(int.Parse(cropNode.SelectSingleNode("Field").InnerText));
+			this.produce.Add(new GoldNum(cropNode.SelectSingleNode("Produce").InnerText));
+			this.produceInterval.Add(float.Parse(cropNode.SelectSingleNode("ProduceInterval").InnerText));
+			this.addCountPrice.Add(new GoldNum(cropNode.SelectSingleNode("AddCountPrice").InnerText));
 		}
 		// Listeners are cleared on each scene load so handlers from an unloaded scene are not
 		// invoked.
@@ -172,7 +166,7 @@ public class DataCrop
 
 	public void SetAddCountPriceCutOff(CropType cropType, int value)
 	{
-		PlayerPrefs.SetFloat("AddCropCountPriceReduce" + cropType.ToString(), (float)value);
+		PlayerPrefs.SetFloat("AddCropCountPriceReduce" + cropType.ToString(), value);
 	}
 
 	public void ChangeAddCountPriceCutOff(CropType cropType, float value)
@@ -202,19 +196,19 @@ public class DataCrop
 		PlayerPrefs.SetInt("CorpLock" + cropType.ToString() + "Level" + level + "Index" + index, (!unlock) ? 0 : 1);
 		if (unlock)
 		{
-			bool flag = true;
+			bool allUnlocked = true;
 			// Piece count comes from the stored current level, not the level argument, so both
 			// should match when unlocking.
 			for (int i = 0; i < this.GetPieceCount(cropType, false); i++)
 			{
 				if (!this.GetUnlock(cropType, i, level))
 				{
-					flag = false;
+					allUnlocked = false;
 				}
 			}
 			// When every piece of the level is unlocked the crop advances one level, capped at 5,
 			// the last pieceCount entry.
-			if (flag && level < 5)
+			if (allUnlocked && level < 5)
 			{
 				this.SetLevel(cropType, level + 1);
 			}
@@ -338,11 +332,11 @@ public class DataCrop
 
 	public float GetTimeInterval(CropType cropType)
 	{
-		float num = 1f * this.GetTimeIntervalReduce(cropType) * this.GetAllTimeIntervalReduce();
+		float reduce = this.GetTimeIntervalReduce(cropType) * this.GetAllTimeIntervalReduce();
 		// A product of zero falls back to 1; the 0.1 factor turns the XML interval into the used
 		// one: 50 becomes 5.
-		num = ((num != 0f) ? num : 1f);
-		return this.produceInterval[(int)cropType] * num * 0.1f;
+		reduce = ((reduce != 0f) ? reduce : 1f);
+		return this.produceInterval[(int)cropType] * reduce * 0.1f;
 	}
 
 	public float GetAllTimeIntervalReduce()
@@ -415,9 +409,9 @@ public class DataCrop
 
 	public int GetCropOfflineTime(CropType cropType)
 	{
-		int num = -ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("CropOfflineTimeYear" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("CropOfflineTimeDay" + cropType)) * 24 * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Hour - PlayerPrefs.GetInt("CropOfflineTimeHour" + cropType)) * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Minute - PlayerPrefs.GetInt("CropOfflineTimeMinute" + cropType)) * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Second - PlayerPrefs.GetInt("CropOfflineTimeSecond" + cropType));
+		int seconds = -ManagerBase<ManagerTime>.Instance.DaysTo(PlayerPrefs.GetInt("CropOfflineTimeYear" + cropType, ManagerBase<ManagerTime>.Instance.dateTime.Year), PlayerPrefs.GetInt("CropOfflineTimeDay" + cropType)) * 24 * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Hour - PlayerPrefs.GetInt("CropOfflineTimeHour" + cropType)) * 60 * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Minute - PlayerPrefs.GetInt("CropOfflineTimeMinute" + cropType)) * 60 + (ManagerBase<ManagerTime>.Instance.dateTime.Second - PlayerPrefs.GetInt("CropOfflineTimeSecond" + cropType));
 		// Negative spans, such as a clock set back, count as zero offline time.
-		return (num <= 0) ? 0 : num;
+		return (seconds <= 0) ? 0 : seconds;
 	}
 
 	public void SetCropOfflineTime(CropType cropType)
@@ -431,32 +425,32 @@ public class DataCrop
 
 	public int GetUnlockCropCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < ManagerData.cropCount; i++)
 		{
 			if (this.GetLevel((CropType)i) > 0)
 			{
-				num++;
+				count++;
 			}
 			else
 			{
-				bool flag = true;
+				bool allUnlocked = true;
 				// Crops still at level 0 count as unlocked once every level-0 piece is unlocked.
 				for (int j = 0; j < this.GetPieceCount((CropType)i, true); j++)
 				{
 					if (!this.GetUnlock((CropType)i, j, 0))
 					{
-						flag = false;
+						allUnlocked = false;
 						break;
 					}
 				}
-				if (flag)
+				if (allUnlocked)
 				{
-					num++;
+					count++;
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void ResetData()

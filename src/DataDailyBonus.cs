@@ -20,12 +20,12 @@ public class DataDailyBonus
 		XmlDocument xmlDocument = new XmlDocument();
 		TextAsset textAsset = (TextAsset)Resources.Load("Data/FixedData");
 		xmlDocument.LoadXml(textAsset.text);
-		XmlNode xmlNode = xmlDocument.SelectSingleNode("FixedData").SelectSingleNode("DailyBonusData");
-		XmlNodeList xmlNodeList = xmlNode.SelectNodes("Day");
-		for (int i = 0; i < xmlNodeList.Count; i++)
+		XmlNode bonusDataNode = xmlDocument.SelectSingleNode("FixedData").SelectSingleNode("DailyBonusData");
+		XmlNodeList dayNodes = bonusDataNode.SelectNodes("Day");
+		for (int i = 0; i < dayNodes.Count; i++)
 		{
-			this.bonusValueList.Add(xmlNodeList[i].SelectSingleNode("BonusValue").InnerText);
-			this.bonusTypeList.Add((DailyBonusType)Enum.Parse(typeof(DailyBonusType), xmlNodeList[i].SelectSingleNode("BonusType").InnerText));
+			this.bonusValueList.Add(dayNodes[i].SelectSingleNode("BonusValue").InnerText);
+			this.bonusTypeList.Add((DailyBonusType)Enum.Parse(typeof(DailyBonusType), dayNodes[i].SelectSingleNode("BonusType").InnerText));
 		}
 		ManagerBase<ManagerScene>.Instance.OnLoadSceneEnd += delegate()
 		{

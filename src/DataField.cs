@@ -39,29 +39,29 @@ public class DataField
         }
         
         // Each Map holds one Field element per field, and each Field holds a comma-separated list
-        // of CropType names, giving canPlantList22[map][field][crop].
+        // of CropType names, giving canPlantList[map][field][crop].
         var canPlantListSelectNodes = fieldData.SelectSingleNode ("CanPlantList").SelectNodes("Map");
         for (int i = 0; i < canPlantListSelectNodes.Count; i++)
         {
-	        List<List<CropType>> canFieldPlantList = new List<List<CropType>>();
-	        XmlNodeList alldirection = canPlantListSelectNodes[i].SelectNodes("Field");
-	        for (int j = 0; j < alldirection.Count; j++)
+	        List<List<CropType>> mapFieldCrops = new List<List<CropType>>();
+	        XmlNodeList fieldNodes = canPlantListSelectNodes[i].SelectNodes("Field");
+	        for (int j = 0; j < fieldNodes.Count; j++)
 	        {
-		        List<CropType> crossFieldPlantList = new List<CropType>();
-		        for (int k = 0; k < alldirection[j].InnerText.Split(',').Length; k++)
+		        List<CropType> fieldCrops = new List<CropType>();
+		        for (int k = 0; k < fieldNodes[j].InnerText.Split(',').Length; k++)
 		        {
 			        // Enum.Parse is case-sensitive and throws on an unknown name or on blank text,
 			        // such as an empty Field or a trailing comma.
-			        crossFieldPlantList.Add((CropType)Enum.Parse(typeof(CropType), alldirection[j].InnerText.Split(',')[k]));
+			        fieldCrops.Add((CropType)Enum.Parse(typeof(CropType), fieldNodes[j].InnerText.Split(',')[k]));
 		        }
-		        canFieldPlantList.Add(crossFieldPlantList);
+		        mapFieldCrops.Add(fieldCrops);
 	        }
-	        canPlantList22.Add(canFieldPlantList);
+	        canPlantList.Add(mapFieldCrops);
         }
     }
 
     public List<List<CropType>> canPlantList1 = new List<List<CropType>>();
-    public List<List<List<CropType>>> canPlantList22 = new List<List<List<CropType>>>();
+    public List<List<List<CropType>>> canPlantList = new List<List<List<CropType>>>();
 
 
     #region 花圃解锁情况

@@ -20,10 +20,10 @@ public class DataGift
         var xml = new XmlDocument();
         xml.LoadXml(textAss.text);
         var fixedData = xml.SelectSingleNode("FixedData");
-        var fieldData = fixedData.SelectSingleNode("GiftData");
+        var giftData = fixedData.SelectSingleNode("GiftData");
 
         //获取类型
-        XmlNode giftsTypeNode = fieldData.SelectSingleNode("GiftsType");
+        XmlNode giftsTypeNode = giftData.SelectSingleNode("GiftsType");
         // giftsTypeList and giftsValueList are filled from separate nodes and matched only by
         // position, so both lists need the same number of entries.
         string[] giftsTypeStr = giftsTypeNode.InnerText.Split(',');
@@ -33,7 +33,7 @@ public class DataGift
         }
 
         //获取数值
-        XmlNode giftsCountNode = fieldData.SelectSingleNode("GiftsCount");
+        XmlNode giftsCountNode = giftData.SelectSingleNode("GiftsCount");
         string[] giftsCountStr = giftsCountNode.InnerText.Split(',');
         for (int i = 0, c = giftsCountStr.Length; i < c; i++)
         {

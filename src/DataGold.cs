@@ -34,9 +34,9 @@ public class DataGold
     internal GoldNum GetGoldCount()
     {
         //领悟这鬼玩意——青蛙 等于 数量 后面的一串数字
-        var xx = new GoldNum( PlayerPrefs.GetFloat("GoldCountValue")
+        var goldCount = new GoldNum( PlayerPrefs.GetFloat("GoldCountValue")
                               + ((GoldUnit)PlayerPrefs.GetInt("GoldCountUnit")).ToString());
-        return xx;
+        return goldCount;
     }
 
     /// <summary>

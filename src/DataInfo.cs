@@ -91,9 +91,9 @@ public class DataInfo
     internal GoldNum GetAllGoldCount()
     {
         //领悟这鬼玩意——青蛙 等于 数量 后面的一串数字
-        var xx = new GoldNum(PlayerPrefs.GetFloat("AllGoldCountValue")
+        var goldCount = new GoldNum(PlayerPrefs.GetFloat("AllGoldCountValue")
                               + ((GoldUnit)PlayerPrefs.GetInt("AllGoldCountUnit")).ToString());
-        return xx;
+        return goldCount;
     }
 
     internal void SetAllGoldCount(GoldNum goldNum)

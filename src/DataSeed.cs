@@ -134,9 +134,9 @@ public class DataSeed
         // The quotient is the gold-to-cost ratio, and it is at least 1 because cost/cost is used
         // when gold is below the cost. Example: 100M gold and a 29M cost give a whole-number ratio
         // of 3.
-        string currency_min_text = (ManagerBase<ManagerData>.Instance.dataGold.GetGoldCount() < harvestSeedCount ? harvestSeedCount / harvestSeedCount : ManagerBase<ManagerData>.Instance.dataGold.GetGoldCount() / harvestSeedCount).GoldIntCountText;
+        string ratioText = (ManagerBase<ManagerData>.Instance.dataGold.GetGoldCount() < harvestSeedCount ? harvestSeedCount / harvestSeedCount : ManagerBase<ManagerData>.Instance.dataGold.GetGoldCount() / harvestSeedCount).GoldIntCountText;
 
-        return new GoldNum(currency_min_text) * GetHarvestSeedCountMultiple();
+        return new GoldNum(ratioText) * GetHarvestSeedCountMultiple();
     }
     public void AddHarvestSeedCount()
     {

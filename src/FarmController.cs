@@ -80,7 +80,7 @@ public class FarmController : MonoBehaviour
         } else {
             // At a program start the time away is known only when the network time arrives: the
             // crops produce it then, and the start panel shows what waits.
-            ManagerTime.Instance.notifyNetworkTimeGod = () => {
+            ManagerTime.Instance.notifyNetworkTime = () => {
                 foreach (Crop crop in GetComponentsInChildren<Crop>()) crop.aniSlot.OnNetworkTime();
                 ShowPanelStart();
             };

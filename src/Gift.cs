@@ -7,7 +7,7 @@ public class Gift : MonoBehaviour {
 
     PanelType panel;
     GiftType giftType;
-    string num;
+    string rewardValue;
 
     public void Init()
     {
@@ -28,7 +28,7 @@ public class Gift : MonoBehaviour {
             do
             {
                 int i = Random.Range(0, ManagerData.Instance.dataGift.giftsTypeList.Count);
-                num = ManagerData.Instance.dataGift.giftsValueList[i];
+                rewardValue = ManagerData.Instance.dataGift.giftsValueList[i];
                 giftType = (GiftType)System.Enum.Parse(typeof(GiftType), ManagerData.Instance.dataGift.giftsTypeList[i]);
                 if (giftType == GiftType.Gold)
                 {
@@ -37,11 +37,11 @@ public class Gift : MonoBehaviour {
                     // on the listed value.
                     if (ManagerData.Instance.dataGold.GetGoldCount() <= new GoldNum("500"))
                     {
-                        num = "1.14K";
+                        rewardValue = "1.14K";
                     }
                     else
                     {
-                        num = ManagerData.Instance.dataGold.GetGoldCount() >= new GoldNum("50B") ? ManagerData.Instance.dataGift.giftsValueList[i] : (ManagerData.Instance.dataGold.GetGoldCount() / 5f).GoldCountText4;
+                        rewardValue = ManagerData.Instance.dataGold.GetGoldCount() >= new GoldNum("50B") ? ManagerData.Instance.dataGift.giftsValueList[i] : (ManagerData.Instance.dataGold.GetGoldCount() / 5f).GoldCountText4;
                     }
 
                 }
@@ -108,19 +108,19 @@ public class Gift : MonoBehaviour {
         switch (giftType)
         {
             case GiftType.Diamond:
-                AddDiamond(num);
+                AddDiamond(rewardValue);
                 break;
             case GiftType.Seed:
-                AddSeed(num);
+                AddSeed(rewardValue);
                 break;
             case GiftType.Gold:
-                AddGold(num);
+                AddGold(rewardValue);
                 break;
             case GiftType.Time:
-                MoveSomeHours(num);
+                MoveSomeHours(rewardValue);
                 break;
             case GiftType.Box:
-                AddBox(num);
+                AddBox(rewardValue);
                 break;
             default:
                 break;

@@ -81,7 +81,7 @@ public class GoldAutomatesProduction : GoodsBase
     /// </summary>
     private void GuidTip()
     {
-        if (ManagerBase<ManagerData>.Instance.dataGuid.GetGuidTaskCount() == 5 && ManagerBase<ManagerData>.Instance.dataGold.GetGoldCount() >= price && (int)cropType == 0)
+        if (ManagerBase<ManagerData>.Instance.dataGuid.GetGuidTaskCount() == 5 && ManagerBase<ManagerData>.Instance.dataGold.GetGoldCount() >= price && cropType == CropType.Crop1)
         {
             // A hand is only taken from the pool when none is held, so repeated calls reuse the
             // same one.

@@ -69,13 +69,13 @@ public class GoldNum
             {
                 // At the top unit the value can be large, so it is rounded to a whole number
                 // instead of being given 3 significant digits.
-                string num = decimal.Round((decimal)goldValue, 0).ToString();
-                numText = num + ((GoldUnit)goldUnit).ToString();
+                string valueText = decimal.Round((decimal)goldValue, 0).ToString();
+                numText = valueText + ((GoldUnit)goldUnit).ToString();
             }
             else
             {
-                string num = goldValue.ToString("G3");
-                numText = num + ((GoldUnit)goldUnit).ToString();
+                string valueText = goldValue.ToString("G3");
+                numText = valueText + ((GoldUnit)goldUnit).ToString();
             }
             return numText;
         }
@@ -95,13 +95,13 @@ public class GoldNum
             }
             else if(goldUnit == 179)
             {      
-                string num = decimal.Round((decimal)goldValue, 0).ToString();               
-                numText = num + ((GoldUnit)goldUnit).ToString();
+                string valueText = decimal.Round((decimal)goldValue, 0).ToString();               
+                numText = valueText + ((GoldUnit)goldUnit).ToString();
             }
             else
             {
-                string num = goldValue.ToString("G4");
-                numText = num + ((GoldUnit)goldUnit).ToString();
+                string valueText = goldValue.ToString("G4");
+                numText = valueText + ((GoldUnit)goldUnit).ToString();
             }
             return numText;
         }
@@ -121,8 +121,8 @@ public class GoldNum
             }
             else
             {
-                float num = (float)decimal.Round((decimal)goldValue, 2);
-                numText = num + ((GoldUnit)goldUnit).ToString();
+                float rounded = (float)decimal.Round((decimal)goldValue, 2);
+                numText = rounded + ((GoldUnit)goldUnit).ToString();
             }
             return numText;
         }
@@ -142,8 +142,8 @@ public class GoldNum
             }
             else
             {
-                float num = (float)decimal.Round((decimal)goldValue, 0);
-                numText = num + ((GoldUnit)goldUnit).ToString();
+                float rounded = (float)decimal.Round((decimal)goldValue, 0);
+                numText = rounded + ((GoldUnit)goldUnit).ToString();
             }
             return numText;
         }
@@ -157,51 +157,51 @@ public class GoldNum
     {
         if (goldUnit == 0)
         {
-            float num;
+            float rounded;
             if (goldValue < 10)
             {
-                num = (float)decimal.Round((decimal)goldValue, 2);
+                rounded = (float)decimal.Round((decimal)goldValue, 2);
             }
             else if (goldValue < 100)
             {
-                num = (float)decimal.Round((decimal)goldValue, 1);
+                rounded = (float)decimal.Round((decimal)goldValue, 1);
             }
             else
             {
-                num = (float)decimal.Round((decimal)goldValue, 0);
+                rounded = (float)decimal.Round((decimal)goldValue, 0);
             }
 
-            numText = num.ToString();
+            numText = rounded.ToString();
         }
         else
         {
-            float num;
+            float rounded;
             if (goldValue < 10)
             {
-                num = (float)decimal.Round((decimal)goldValue, 2);
+                rounded = (float)decimal.Round((decimal)goldValue, 2);
             }
             else if (goldValue < 100)
             {
-                num = (float)decimal.Round((decimal)goldValue, 1);
+                rounded = (float)decimal.Round((decimal)goldValue, 1);
             }
             else
             {
-                num = (float)decimal.Round((decimal)goldValue, 0);
+                rounded = (float)decimal.Round((decimal)goldValue, 0);
             }
-            numText = num + ((GoldUnit)goldUnit).ToString();
+            numText = rounded + ((GoldUnit)goldUnit).ToString();
         }
         return numText;
     }
 
     private bool IsNormalDigit(string value)
     {
-        bool flag = true;
+        bool isDigit = true;
         // Only the last character is checked, so an empty string throws.
         if (value[value.Length - 1] < '0' || value[value.Length - 1] > '9')
         {
-            flag = false;
+            isDigit = false;
         }
-        return flag;
+        return isDigit;
     }
 
     private string GetUnitString(string value)

@@ -8,11 +8,11 @@ public class Guid : MonoBehaviour {
     string guidValue;
     GuidTaskType guidType;
     string progressValue;
-    Vector3 vector;
+    Vector3 startPosition;
     GameObject particleLight;
     public void Init() {
         transform.localPosition = Vector3.up * 400;
-        vector = transform.position;
+        startPosition = transform.position;
         transform.localScale = Vector3.one;
         ManagerBase<ManagerData>.Instance.dataGuid.OnChangeGuid += ShowGuidTaskCount;
         ShowGuidTaskCount();
@@ -97,7 +97,7 @@ public class Guid : MonoBehaviour {
     IEnumerator GuidMove(bool completed) {
         yield return new WaitForSeconds(0.5f);
         if (completed) {
-            transform.DOMove(vector, 0.8f).Play().SetEase(Ease.InOutBack).OnComplete(()=> {
+            transform.DOMove(startPosition, 0.8f).Play().SetEase(Ease.InOutBack).OnComplete(()=> {
                 if (ManagerBase<ManagerData>.Instance.dataGuid.GetGuidTaskCount() >= DataGuid.GuidTask - 1) {
                     ManagerBase<ManagerData>.Instance.dataGuid.OnChangeGuid -= ShowGuidTaskCount;
                     ManagerBase<ManagerPool>.Instance.prefab.RecycleObject(PrefabType.Guid, this.gameObject);

@@ -20,15 +20,15 @@ public class Language : MonoBehaviour {
 
     private void SetLanguage()
     {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> textByLanguage = new Dictionary<string, string>();
         for (int i = 0; i < language.Length; i++)
         {
-            dictionary.Add(language[i].ToString(), languageText[i]);
+            textByLanguage.Add(language[i].ToString(), languageText[i]);
         }
         // An empty or missing entry leaves the existing text unchanged.
-        if (dictionary.ContainsKey(ManagerData.Instance.dataLanguage.GetSystemLanguage()) && dictionary[ManagerData.Instance.dataLanguage.GetSystemLanguage()] != string.Empty)
+        if (textByLanguage.ContainsKey(ManagerData.Instance.dataLanguage.GetSystemLanguage()) && textByLanguage[ManagerData.Instance.dataLanguage.GetSystemLanguage()] != string.Empty)
         {
-            GetComponent<Text>().text = dictionary[ManagerData.Instance.dataLanguage.GetSystemLanguage()];
+            GetComponent<Text>().text = textByLanguage[ManagerData.Instance.dataLanguage.GetSystemLanguage()];
         }
     }
 }

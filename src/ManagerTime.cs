@@ -12,7 +12,7 @@ public class ManagerTime : ManagerBase<ManagerTime>
 
     public bool isNetworkTimeReady = false;
 
-    internal Action notifyNetworkTimeGod;//前往接收网络时间的单例
+    internal Action notifyNetworkTime;//前往接收网络时间的单例
 
     private DateTime videStartTime;
     private DateTime videTotalTime;
@@ -98,9 +98,9 @@ public class ManagerTime : ManagerBase<ManagerTime>
         isNetworkTimeReady = true;
         // Requires FarmController.Instance to exist when the time arrives.
         FarmController.Instance.uIIconDaily.gameObject.SetActive(true);
-        if (notifyNetworkTimeGod != null)
+        if (notifyNetworkTime != null)
         {
-            notifyNetworkTimeGod();
+            notifyNetworkTime();
         }
     }
 
@@ -110,16 +110,16 @@ public class ManagerTime : ManagerBase<ManagerTime>
     /// </summary>
     public int GetVideoBoosterTimeLeftSeconds()
     {
-        int number = 0;
+        int secondsLeft = 0;
         TimeSpan startTime = new TimeSpan(videStartTime.Ticks);
         TimeSpan totalTime = new TimeSpan(videTotalTime.Ticks);
         TimeSpan nowTime = new TimeSpan(dateTime.Ticks);
         TimeSpan finalTime = startTime.Add(totalTime).Duration();
         if (finalTime > nowTime)
         {
-            number = (int)finalTime.Subtract(nowTime).TotalSeconds;
+            secondsLeft = (int)finalTime.Subtract(nowTime).TotalSeconds;
         }
-        return number;
+        return secondsLeft;
     }
 
     /// <summary>

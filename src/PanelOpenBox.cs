@@ -12,7 +12,7 @@ public class PanelOpenBox : PanelBase
 {
     BoxType boxType;
     public GameObject Tip;
-    int index;
+    int pieceIndex;
     CropType cropType;
     public Image cropImage;
     public Sprite[] cropSprite;
@@ -87,8 +87,8 @@ public class PanelOpenBox : PanelBase
                 count++;
                 if (count > 100)
                     break;
-                index = Random.Range(0, ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(cropType));
-            } while (ManagerBase<ManagerData>.Instance.dataCrop.GetUnlock(cropType, index, ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType)));
+                pieceIndex = Random.Range(0, ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(cropType));
+            } while (ManagerBase<ManagerData>.Instance.dataCrop.GetUnlock(cropType, pieceIndex, ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType)));
 
             return;
         }
@@ -98,11 +98,11 @@ public class PanelOpenBox : PanelBase
         if (ManagerBase<ManagerData>.Instance.dataGoods.GetGoodsIndex(GoodsType.GoldAddOneBox) > ManagerBase<ManagerData>.Instance.dataGoods.openBoxCropType.Count)
         {
             cropType = (CropType)Random.Range(0, ManagerData.cropCount);
-            index = Random.Range(0, ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(cropType));
+            pieceIndex = Random.Range(0, ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(cropType));
         }
         else
         {
-            index = ManagerBase<ManagerData>.Instance.dataGoods.openBoxLockIndex[ManagerBase<ManagerData>.Instance.dataGoods.GetGoodsIndex(GoodsType.GoldAddOneBox) - 1];
+            pieceIndex = ManagerBase<ManagerData>.Instance.dataGoods.openBoxLockIndex[ManagerBase<ManagerData>.Instance.dataGoods.GetGoodsIndex(GoodsType.GoldAddOneBox) - 1];
             cropType = ManagerBase<ManagerData>.Instance.dataGoods.openBoxCropType[ManagerBase<ManagerData>.Instance.dataGoods.GetGoodsIndex(GoodsType.GoldAddOneBox) - 1];
         }
     }
@@ -110,17 +110,17 @@ public class PanelOpenBox : PanelBase
     IEnumerator OpenBox()
     {
         // Checked before the unlock below, so it tells whether the piece was already owned.
-        pieceType = ManagerBase<ManagerData>.Instance.dataCrop.GetUnlock(cropType, index, ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType)) ? PieceType.Discovered : PieceType.New;
+        pieceType = ManagerBase<ManagerData>.Instance.dataCrop.GetUnlock(cropType, pieceIndex, ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType)) ? PieceType.Discovered : PieceType.New;
 
         if (pieceType == PieceType.New)
         {
             // Tip 0 is for a crop at level 0; other levels use tip (int)cropType + 1.
-            int levelIndex = 0;
+            int tipIndex = 0;
             if (ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType) != 0)
-                levelIndex = (int)cropType + 1;
+                tipIndex = (int)cropType + 1;
             for (int i = 0; i < boxNewTips.Length; i++)
             {
-                boxNewTips[i].gameObject.SetActive(i == levelIndex);
+                boxNewTips[i].gameObject.SetActive(i == tipIndex);
             }
         }
 
@@ -137,31 +137,31 @@ public class PanelOpenBox : PanelBase
             case 4:
                 if (ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType) == 0)
                 {
-                    maskImage.sprite = mask2x2Sprite1[index];
+                    maskImage.sprite = mask2x2Sprite1[pieceIndex];
                 }
                 else
                 {
-                    maskImage.sprite = mask2x2Sprite2[index];
+                    maskImage.sprite = mask2x2Sprite2[pieceIndex];
                 }
                 break;
             case 9:
                 if (ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType) == 2)
                 {
-                    maskImage.sprite = mask3x3Sprite1[index];
+                    maskImage.sprite = mask3x3Sprite1[pieceIndex];
                 }
                 else
                 {
-                    maskImage.sprite = mask3x3Sprite2[index];
+                    maskImage.sprite = mask3x3Sprite2[pieceIndex];
                 }
                 break;
             case 16:
                 if (ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType) == 4)
                 {
-                    maskImage.sprite = mask4x4Sprite1[index];
+                    maskImage.sprite = mask4x4Sprite1[pieceIndex];
                 }
                 else
                 {
-                    maskImage.sprite = mask4x4Sprite2[index];
+                    maskImage.sprite = mask4x4Sprite2[pieceIndex];
                 }
                 break;
         }
@@ -210,7 +210,7 @@ public class PanelOpenBox : PanelBase
         ManagerBase<ManagerPool>.Instance.effects.RecycleObject(EffectType.OpenBoxLine, line, 1.5f);
 
         // Unlocked only after the reveal effects start, at the crop's current level.
-        ManagerBase<ManagerData>.Instance.dataCrop.SetCorpUnlock(cropType, index, ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType), true);
+        ManagerBase<ManagerData>.Instance.dataCrop.SetCorpUnlock(cropType, pieceIndex, ManagerBase<ManagerData>.Instance.dataCrop.GetLevel(cropType), true);
 
         if (pieceType == PieceType.New)
         {

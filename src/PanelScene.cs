@@ -74,13 +74,13 @@ public class PanelScene : PanelBase
     /// </summary>
     void UnLockCrop(int index)
     {
-        for (int i = 0; i < ManagerBase<ManagerData>.Instance.dataField.canPlantList22[index].Count; i++)
+        for (int i = 0; i < ManagerBase<ManagerData>.Instance.dataField.canPlantList[index].Count; i++)
         {
-            for (int j = 0; j < ManagerBase<ManagerData>.Instance.dataField.canPlantList22[index][i].Count; j++)
+            for (int j = 0; j < ManagerBase<ManagerData>.Instance.dataField.canPlantList[index][i].Count; j++)
             {
-                for (int k = 0, length = ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(ManagerBase<ManagerData>.Instance.dataField.canPlantList22[index][i][j]); k < length; k++)
+                for (int k = 0, length = ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(ManagerBase<ManagerData>.Instance.dataField.canPlantList[index][i][j]); k < length; k++)
                 {
-                    ManagerBase<ManagerData>.Instance.dataCrop.SetCorpUnlock(ManagerBase<ManagerData>.Instance.dataField.canPlantList22[index][i][j], k, 0, true);
+                    ManagerBase<ManagerData>.Instance.dataCrop.SetCorpUnlock(ManagerBase<ManagerData>.Instance.dataField.canPlantList[index][i][j], k, 0, true);
                 }
             }
         }

@@ -34,18 +34,18 @@ public class PanelSelectCrop : PanelBase
         cropTypeList = new List<PrefabType>();
 
        
-        int length = FarmController.Instance.fields.Length;
+        int fieldCount = FarmController.Instance.fields.Length;
 
         // The field's first crop gets all its level-0 pieces unlocked, so it can always be
         // planted.
-        for (int i = 0, length2 = ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(ManagerBase<ManagerData>.Instance.dataField.canPlantList22[FarmController.farmIndex][fieldIndex % length][0]); i < length2; i++)
+        for (int i = 0, pieceCount = ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(ManagerBase<ManagerData>.Instance.dataField.canPlantList[FarmController.farmIndex][fieldIndex % fieldCount][0]); i < pieceCount; i++)
         {
-            ManagerBase<ManagerData>.Instance.dataCrop.SetCorpUnlock(ManagerBase<ManagerData>.Instance.dataField.canPlantList22[FarmController.farmIndex][fieldIndex % length][0], i, 0, true);
+            ManagerBase<ManagerData>.Instance.dataCrop.SetCorpUnlock(ManagerBase<ManagerData>.Instance.dataField.canPlantList[FarmController.farmIndex][fieldIndex % fieldCount][0], i, 0, true);
         }
             
-        for (int i = 0; i < ManagerBase<ManagerData>.Instance.dataField.canPlantList22[FarmController.farmIndex][fieldIndex % length].Count; i++)
+        for (int i = 0; i < ManagerBase<ManagerData>.Instance.dataField.canPlantList[FarmController.farmIndex][fieldIndex % fieldCount].Count; i++)
         {
-            CropType cropType = ManagerBase<ManagerData>.Instance.dataField.canPlantList22[FarmController.farmIndex][fieldIndex % length][i];
+            CropType cropType = ManagerBase<ManagerData>.Instance.dataField.canPlantList[FarmController.farmIndex][fieldIndex % fieldCount][i];
             int cropNum = ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount(cropType);
             PrefabType prefabType = PrefabType.CropSlot;
             GameObject cropImage = ManagerBase<ManagerPool>.Instance.prefab.GetObject(prefabType);

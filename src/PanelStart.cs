@@ -151,9 +151,9 @@ public class PanelStart : PanelBase
             {
                 if (ManagerData.Instance.dataCrop.GetHaveProduced(ManagerData.Instance.dataField.GetFieldCropType(FarmController.Instance.fields[i].fieldIndex)) > new GoldNum("0"))
                 {
-                    GoldNum goldNum = ManagerData.Instance.dataCrop.GetHaveProduced(ManagerData.Instance.dataField.GetFieldCropType(FarmController.Instance.fields[i].fieldIndex));
+                    GoldNum produced = ManagerData.Instance.dataCrop.GetHaveProduced(ManagerData.Instance.dataField.GetFieldCropType(FarmController.Instance.fields[i].fieldIndex));
                     // Adds the crop's current produce to itself, which doubles it.
-                    ManagerData.Instance.dataCrop.AddHaveProduced(ManagerData.Instance.dataField.GetFieldCropType(FarmController.Instance.fields[i].fieldIndex), goldNum);
+                    ManagerData.Instance.dataCrop.AddHaveProduced(ManagerData.Instance.dataField.GetFieldCropType(FarmController.Instance.fields[i].fieldIndex), produced);
 
                     FarmController.Instance.fields[i].transform.parent.GetComponentInChildren<Crop>().aniSlot.ShowGoldCount();
                 }

@@ -6,7 +6,7 @@ public class SeedUpgradeTask : TasksBase {
         base.Init(taskindex);
         taskType = TaskType.SeedUpgrade;
         ManagerBase<ManagerData>.Instance.dataTask.ChangeTaskType(taskIndex, TaskType.SeedUpgrade);
-        ManagerBase<ManagerData>.Instance.dataSeed.OnReduceSeed += new System.Action<string>(ChangeProgress);
+        ManagerBase<ManagerData>.Instance.dataSeed.OnReduceSeed += ChangeProgress;
     }
 
     public override void ShowCollectTask()
@@ -19,7 +19,7 @@ public class SeedUpgradeTask : TasksBase {
     public override void ClearAction()
     {
         base.ClearAction();
-        ManagerBase<ManagerData>.Instance.dataSeed.OnReduceSeed -= new System.Action<string>(ChangeProgress);
+        ManagerBase<ManagerData>.Instance.dataSeed.OnReduceSeed -= ChangeProgress;
         ManagerBase<ManagerData>.Instance.dataTask.ClearTask(taskIndex);
     }
 

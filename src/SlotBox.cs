@@ -11,13 +11,13 @@ public class SlotBox : SlotBase
 
     public override void Init()
     {
-        // flag ends up true only when every crop is at level 5 or higher.
-        bool flag = true;
+        // allAtLevel5 ends up true only when every crop is at level 5 or higher.
+        bool allAtLevel5 = true;
         for (int i = 0; i < ManagerData.cropCount; i++)
         {
             if (ManagerBase<ManagerData>.Instance.dataCrop.GetLevel((CropType)i) < 5)
             {
-                flag = false;
+                allAtLevel5 = false;
                 break;
             }
         }
@@ -58,20 +58,20 @@ public class SlotBox : SlotBase
         goodsTypeList.Add(GoodsType.DiamondAdd3Box);
 
         // The golden box is offered only while some crop is still below level 5.
-        if (flag == false)
+        if (allAtLevel5 == false)
         {
-            GameObject diamond_AddFiveBox = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.DiamondAddGoldenBox);
-            diamond_AddFiveBox.transform.SetParent(transform);
-            diamond_AddFiveBox.transform.localScale = Vector3.one;
-            diamond_AddFiveBox.GetComponent<GoodsBase>().Init(CropType.Crop1, new GoldNum(ManagerBase<ManagerData>.Instance.dataGoods.diamond_GoodsPrice[6].ToString()), 3);
-            goodsList.Add(diamond_AddFiveBox);
+            GameObject diamond_AddGoldenBox = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.DiamondAddGoldenBox);
+            diamond_AddGoldenBox.transform.SetParent(transform);
+            diamond_AddGoldenBox.transform.localScale = Vector3.one;
+            diamond_AddGoldenBox.GetComponent<GoodsBase>().Init(CropType.Crop1, new GoldNum(ManagerBase<ManagerData>.Instance.dataGoods.diamond_GoodsPrice[6].ToString()), 3);
+            goodsList.Add(diamond_AddGoldenBox);
             goodsTypeList.Add(GoodsType.DiamondAddGoldenBox);
 
             if (ManagerBase<ManagerData>.Instance.dataGoods.GetFreeGoldBoxCount() > 0)
             {
                 // While a free golden box is held, it is moved to position 1, just after the gold
                 // box.
-                diamond_AddFiveBox.transform.SetSiblingIndex(1);
+                diamond_AddGoldenBox.transform.SetSiblingIndex(1);
             }
         }
     }

@@ -125,17 +125,17 @@ public class SlotCrop : SlotBase
             }
             else if (ManagerBase<ManagerData>.Instance.dataCrop.GetLevel((CropType)i) == 0)
             {
-                bool flag = true;
+                bool allPiecesUnlocked = true;
                 for (int j = 0; j < ManagerBase<ManagerData>.Instance.dataCrop.GetPieceCount((CropType)i, false); j++)
                 {
                     if (!ManagerBase<ManagerData>.Instance.dataCrop.GetUnlock((CropType)i, j, 0))
                     {
-                        flag = false;
+                        allPiecesUnlocked = false;
                         break;
                     }
                 }
                 // A level-0 crop counts in text 0 only when all of its pieces are unlocked.
-                if (flag)
+                if (allPiecesUnlocked)
                 {
                     cropCount[ManagerBase<ManagerData>.Instance.dataCrop.GetLevel((CropType)i)]++;
                 }

@@ -104,10 +104,10 @@ public class SlotDiamond : SlotBase
 
     void ShowProfit()
     {
-        int i = ManagerData.Instance.dataLanguage.GetLanguageIndex();
+        int languageIndex = ManagerData.Instance.dataLanguage.GetLanguageIndex();
         // The localized template for the current language needs a {0} slot for the diamond profit
         // value.
-        currentProfit.text = string.Format(currentProfit.GetComponent<Language>().languageText[i],
+        currentProfit.text = string.Format(currentProfit.GetComponent<Language>().languageText[languageIndex],
             ManagerData.Instance.dataCrop.GetAllProfitsByDiamond());
     }
 

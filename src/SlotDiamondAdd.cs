@@ -30,8 +30,8 @@ public class SlotDiamondAdd : SlotBase
 
         for (int i = 0; i < countText.Length; i++)
         {
-            int j = ManagerData.Instance.dataLanguage.GetLanguageIndex();
-            countText[i].text = string.Format(countText[i].GetComponent<Language>().languageText[j],
+            int languageIndex = ManagerData.Instance.dataLanguage.GetLanguageIndex();
+            countText[i].text = string.Format(countText[i].GetComponent<Language>().languageText[languageIndex],
                 ManagerData.Instance.dataGoods.dollar_AddDiamondValue[i]);
         }
 

@@ -50,11 +50,11 @@ public class SlotGold : SlotBase
                     // shop is padded to 4 even when the player can't pay.
                     if (ManagerData.Instance.dataGold.GetGoldCount() >= proie || goodsList.Count < 4)
                     {
-                        GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAutomatesProduction);
-                        obj.transform.SetParent(this.transform);
-                        obj.transform.localScale = Vector3.one;
-                        obj.GetComponent<GoodsBase>().Init(cropType, proie, value);
-                        goodsList.Add(obj);
+                        GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAutomatesProduction);
+                        offer.transform.SetParent(this.transform);
+                        offer.transform.localScale = Vector3.one;
+                        offer.GetComponent<GoodsBase>().Init(cropType, proie, value);
+                        goodsList.Add(offer);
                         goodsTypeList.Add(GoodsType.GoldAutomatesProduction);
                     }
                 }
@@ -72,11 +72,11 @@ public class SlotGold : SlotBase
                     GoldNum proie = ManagerData.Instance.dataGoods.gold_ProfitsPrice[(int)cropType][goodsIndex];
                     if (ManagerData.Instance.dataGold.GetGoldCount() >= proie || goodsList.Count < 4)
                     {
-                        GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldCropProfits);
-                        obj.transform.SetParent(this.transform);
-                        obj.transform.localScale = Vector3.one;
-                        obj.GetComponent<GoodsBase>().Init(cropType, proie, value);
-                        goodsList.Add(obj);
+                        GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldCropProfits);
+                        offer.transform.SetParent(this.transform);
+                        offer.transform.localScale = Vector3.one;
+                        offer.GetComponent<GoodsBase>().Init(cropType, proie, value);
+                        goodsList.Add(offer);
                         goodsTypeList.Add(GoodsType.GoldCropProfits);
                     }
                 }
@@ -91,11 +91,11 @@ public class SlotGold : SlotBase
             GoldNum proie = ManagerData.Instance.dataGoods.gold_CutProduceTimePrice[index];
             if (ManagerData.Instance.dataGold.GetGoldCount() >= proie || goodsList.Count < 4)
             {
-                GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldCutTime);
-                obj.transform.SetParent(this.transform);
-                obj.transform.localScale = Vector3.one;
-                obj.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
-                goodsList.Add(obj);
+                GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldCutTime);
+                offer.transform.SetParent(this.transform);
+                offer.transform.localScale = Vector3.one;
+                offer.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
+                goodsList.Add(offer);
                 goodsTypeList.Add(GoodsType.GoldCutTime);
             }
         }
@@ -107,11 +107,11 @@ public class SlotGold : SlotBase
             GoldNum proie = ManagerData.Instance.dataGoods.gold_AllProfitsPrice[index];
             if (ManagerData.Instance.dataGold.GetGoldCount() >= proie || goodsList.Count < 4)
             {
-                GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAllProfits);
-                obj.transform.SetParent(this.transform);
-                obj.transform.localScale = Vector3.one;
-                obj.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
-                goodsList.Add(obj);
+                GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAllProfits);
+                offer.transform.SetParent(this.transform);
+                offer.transform.localScale = Vector3.one;
+                offer.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
+                goodsList.Add(offer);
                 goodsTypeList.Add(GoodsType.GoldAllProfits);
             }
         }
@@ -124,11 +124,11 @@ public class SlotGold : SlotBase
             // The padding threshold is 6 here.
             if (ManagerData.Instance.dataGold.GetGoldCount() >= proie || goodsList.Count < 6)
             {
-                GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAddSeedPower);
-                obj.transform.SetParent(this.transform);
-                obj.transform.localScale = Vector3.one;
-                obj.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
-                goodsList.Add(obj);
+                GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.GoldAddSeedPower);
+                offer.transform.SetParent(this.transform);
+                offer.transform.localScale = Vector3.one;
+                offer.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
+                goodsList.Add(offer);
                 goodsTypeList.Add(GoodsType.GoldAddSeedPower);
             }
         }

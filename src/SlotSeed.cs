@@ -38,11 +38,11 @@ public class SlotSeed : SlotBase
             // Shown if affordable in seeds, or while fewer than 4 offers are listed.
             if (ManagerData.Instance.dataSeed.GetSeedCount() >= proie || goodsList.Count < 4)
             {
-                GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedAddSeedPower);
-                obj.transform.SetParent(this.transform);
-                obj.transform.localScale = Vector3.one;
-                obj.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
-                goodsList.Add(obj);
+                GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedAddSeedPower);
+                offer.transform.SetParent(this.transform);
+                offer.transform.localScale = Vector3.one;
+                offer.GetComponent<GoodsBase>().Init(CropType.Crop1, proie, value);
+                goodsList.Add(offer);
                 goodsTypeList.Add(GoodsType.SeedAddSeedPower);
             }
         }
@@ -66,11 +66,11 @@ public class SlotSeed : SlotBase
                 GoldNum proieCount = count < 50 ? proie : new GoldNum("100ZZ");
                 if (ManagerData.Instance.dataSeed.GetSeedCount() >= proieCount || goodsList.Count < 4)
                 {
-                    GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedAllProfits);
-                    obj.transform.SetParent(this.transform);
-                    obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<GoodsBase>().Init(CropType.Crop1, proieCount, value);
-                    goodsList.Add(obj);
+                    GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedAllProfits);
+                    offer.transform.SetParent(this.transform);
+                    offer.transform.localScale = Vector3.one;
+                    offer.GetComponent<GoodsBase>().Init(CropType.Crop1, proieCount, value);
+                    goodsList.Add(offer);
                     goodsTypeList.Add(GoodsType.SeedAllProfits);
                 }
             }
@@ -83,18 +83,18 @@ public class SlotSeed : SlotBase
 
             if (ManagerData.Instance.dataCrop.GetCount(FarmController.farmIndex, cropType) > 0)
             {
-                int goodsType = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedCropProfits, cropType);
-                if (goodsType < ManagerData.Instance.dataGoods.seed_ProfitsValue.Count)
+                int tierIndex = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedCropProfits, cropType);
+                if (tierIndex < ManagerData.Instance.dataGoods.seed_ProfitsValue.Count)
                 {
-                    int value = ManagerData.Instance.dataGoods.seed_ProfitsValue[goodsType];
-                    GoldNum proie = ManagerData.Instance.dataGoods.seed_ProfitsPrice[(int)cropType][goodsType];
+                    int value = ManagerData.Instance.dataGoods.seed_ProfitsValue[tierIndex];
+                    GoldNum proie = ManagerData.Instance.dataGoods.seed_ProfitsPrice[(int)cropType][tierIndex];
                     if (ManagerData.Instance.dataSeed.GetSeedCount() >= proie || goodsList.Count < 4)
                     {
-                        GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedCropProfits);
-                        obj.transform.SetParent(this.transform);
-                        obj.transform.localScale = Vector3.one;
-                        obj.GetComponent<GoodsBase>().Init(cropType, proie, value);
-                        goodsList.Add(obj);
+                        GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedCropProfits);
+                        offer.transform.SetParent(this.transform);
+                        offer.transform.localScale = Vector3.one;
+                        offer.GetComponent<GoodsBase>().Init(cropType, proie, value);
+                        goodsList.Add(offer);
                         goodsTypeList.Add(GoodsType.SeedCropProfits);
                     }
                 }
@@ -110,13 +110,13 @@ public class SlotSeed : SlotBase
             // Count offers stop once a crop reaches 1400.
             if (ManagerData.Instance.dataCrop.GetCount(FarmController.farmIndex, cropType) > 0 && ManagerData.Instance.dataCrop.GetCount(FarmController.farmIndex, cropType) < 1400)
             {
-                int goodsType = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAddCropCount, cropType) % ManagerData.Instance.dataGoods.seed_AddCountValue.Count;
-                if (goodsType < ManagerData.Instance.dataGoods.seed_AddCountValue.Count)
+                int tierIndex = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAddCropCount, cropType) % ManagerData.Instance.dataGoods.seed_AddCountValue.Count;
+                if (tierIndex < ManagerData.Instance.dataGoods.seed_AddCountValue.Count)
                 {
-                    int value = ManagerData.Instance.dataGoods.seed_AddCountValue[goodsType];
+                    int value = ManagerData.Instance.dataGoods.seed_AddCountValue[tierIndex];
                     // Each full cycle of the count table multiplies the price by 1000.
                     int count = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedAddCropCount, cropType) / ManagerData.Instance.dataGoods.seed_AddCountValue.Count;
-                    GoldNum proie = ManagerData.Instance.dataGoods.seed_AddCountPrice[(int)cropType][goodsType];
+                    GoldNum proie = ManagerData.Instance.dataGoods.seed_AddCountPrice[(int)cropType][tierIndex];
                     // 贵的商品不再刷新
                     if (count < 43)
                     {
@@ -131,11 +131,11 @@ public class SlotSeed : SlotBase
                     // The padding threshold is 6 here.
                     if (ManagerData.Instance.dataSeed.GetSeedCount() >= proieCount || goodsList.Count < 6)
                     {
-                        GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedAddCropCount);
-                        obj.transform.SetParent(this.transform);
-                        obj.transform.localScale = Vector3.one;
-                        obj.GetComponent<GoodsBase>().Init(cropType, proieCount, value);
-                        goodsList.Add(obj);
+                        GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedAddCropCount);
+                        offer.transform.SetParent(this.transform);
+                        offer.transform.localScale = Vector3.one;
+                        offer.GetComponent<GoodsBase>().Init(cropType, proieCount, value);
+                        goodsList.Add(offer);
                         goodsTypeList.Add(GoodsType.SeedAddCropCount);
                     }
                 }
@@ -149,12 +149,12 @@ public class SlotSeed : SlotBase
 
             if (ManagerData.Instance.dataCrop.GetCount(FarmController.farmIndex, cropType) > 0)
             {
-                int goodsType = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedCutCropPrice, cropType) % ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue.Count;
-                if (goodsType < ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue.Count)
+                int tierIndex = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedCutCropPrice, cropType) % ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue.Count;
+                if (tierIndex < ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue.Count)
                 {
-                    int value = ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue[goodsType];
+                    int value = ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue[tierIndex];
                     int count = ManagerData.Instance.dataGoods.GetGoodsIndex(GoodsType.SeedCutCropPrice, cropType) / ManagerData.Instance.dataGoods.seed_CutAddCountPriceValue.Count;
-                    GoldNum proie = ManagerData.Instance.dataGoods.seed_CutAddCountPricePrice[(int)cropType][goodsType];
+                    GoldNum proie = ManagerData.Instance.dataGoods.seed_CutAddCountPricePrice[(int)cropType][tierIndex];
                     // Price-cut offers scale by 10 per cycle and disappear after 30 cycles. The
                     // padding threshold is 8.
                     if (count < 30)
@@ -167,11 +167,11 @@ public class SlotSeed : SlotBase
                         GoldNum proieCount = proie;
                         if (ManagerData.Instance.dataSeed.GetSeedCount() >= proieCount || goodsList.Count < 8)
                         {
-                            GameObject obj = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedCutCropPrice);
-                            obj.transform.SetParent(this.transform);
-                            obj.transform.localScale = Vector3.one;
-                            obj.GetComponent<GoodsBase>().Init(cropType, proieCount, value);
-                            goodsList.Add(obj);
+                            GameObject offer = ManagerBase<ManagerPool>.Instance.goods.GetObject(GoodsType.SeedCutCropPrice);
+                            offer.transform.SetParent(this.transform);
+                            offer.transform.localScale = Vector3.one;
+                            offer.GetComponent<GoodsBase>().Init(cropType, proieCount, value);
+                            goodsList.Add(offer);
                             goodsTypeList.Add(GoodsType.SeedCutCropPrice);
                         }
                     }

@@ -159,11 +159,11 @@ public class Task : MonoBehaviour {
 
         // Diamond and experience are drawn with the same random index, so tasksExperenceCount
         // needs at least as many entries as tasksDiamondCount.
-        var taskDindex = UnityEngine.Random.Range(0, ManagerData.Instance.dataTask.tasksDiamondCount.Count);
+        var rewardIndex = UnityEngine.Random.Range(0, ManagerData.Instance.dataTask.tasksDiamondCount.Count);
         ManagerData.Instance.dataTask.ChangeTaskValue(taskIndex, taskValue);
         ManagerData.Instance.dataTask.ChangeTaskType(taskIndex, taskType);
-        ManagerData.Instance.dataTask.ChangeTaskDiamondCount(taskIndex, ManagerData.Instance.dataTask.tasksDiamondCount[taskDindex]);
-        ManagerData.Instance.dataTask.ChangeTaskExperenceCount(taskIndex, ManagerData.Instance.dataTask.tasksExperenceCount[taskDindex]);
+        ManagerData.Instance.dataTask.ChangeTaskDiamondCount(taskIndex, ManagerData.Instance.dataTask.tasksDiamondCount[rewardIndex]);
+        ManagerData.Instance.dataTask.ChangeTaskExperenceCount(taskIndex, ManagerData.Instance.dataTask.tasksExperenceCount[rewardIndex]);
         // Setting the state last raises OnChangeTaskState, which calls ShowTask again and draws
         // the card from the stored values.
         taskstate = TaskState.DonotCollect;
@@ -336,9 +336,9 @@ public class Task : MonoBehaviour {
 
     //显示任务进度
     private void ShowProgress() {
-        // A state of 0 shows a full bar without checking completion, so the Collected tip and
+        // Collected shows a full bar without checking completion, so the Collected tip and
         // state change aren't raised again.
-        if ((int)ManagerData.Instance.dataTask.GetTaskState(taskIndex) == 0)
+        if (ManagerData.Instance.dataTask.GetTaskState(taskIndex) == TaskState.Collected)
         {
             slider.fillAmount = 1;
             sliderText.text = ManagerData.Instance.dataTask.GetTaskCount(taskIndex) + "/" + ManagerData.Instance.dataTask.GetTaskValue(taskIndex);
@@ -347,11 +347,11 @@ public class Task : MonoBehaviour {
         {
             sliderText.text = ManagerData.Instance.dataTask.GetTaskCount(taskIndex) + "/" + ManagerData.Instance.dataTask.GetTaskValue(taskIndex);
             // The ratio count/value sets the bar, e.g. 30/120 gives 0.25; fill is capped at 1.
-            GoldNum goldnum = new GoldNum(ManagerData.Instance.dataTask.GetTaskCount(taskIndex)) / new GoldNum(ManagerData.Instance.dataTask.GetTaskValue(taskIndex));
-            slider.fillAmount = float.Parse(goldnum.GoldCountText) >= 1 ? 1 : float.Parse(goldnum.GoldCountText);
+            GoldNum progress = new GoldNum(ManagerData.Instance.dataTask.GetTaskCount(taskIndex)) / new GoldNum(ManagerData.Instance.dataTask.GetTaskValue(taskIndex));
+            slider.fillAmount = float.Parse(progress.GoldCountText) >= 1 ? 1 : float.Parse(progress.GoldCountText);
             // When the goal is reached, a tip is posted and the state becomes Collected, which
             // makes ShowTask refresh the card.
-            if (goldnum >= new GoldNum("1"))
+            if (progress >= new GoldNum("1"))
             {
                 FarmController.Instance.uITip.AddTip(TipType.Tasktip, CropType.Crop1, (taskIndex + 1).ToString());
                 ManagerData.Instance.dataTask.ChangeTaskState(taskIndex, TaskState.Collected);

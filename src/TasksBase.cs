@@ -33,9 +33,9 @@ public class TasksBase : MonoBehaviour {
         FarmController.Instance.uIIconTask.GetComponent<Button>().onClick.AddListener(ShowTask);
         // One random index picks both rewards, so the experience and diamond lists must be the
         // same length and kept in step.
-        int exprence = Random.Range(0,ManagerData.Instance.dataTask.tasksDiamondCount.Count);
-        exprenceNum = ManagerData.Instance.dataTask.tasksExperenceCount[exprence];
-        diamondNum = ManagerData.Instance.dataTask.tasksDiamondCount[exprence];
+        int rewardIndex = Random.Range(0,ManagerData.Instance.dataTask.tasksDiamondCount.Count);
+        exprenceNum = ManagerData.Instance.dataTask.tasksExperenceCount[rewardIndex];
+        diamondNum = ManagerData.Instance.dataTask.tasksDiamondCount[rewardIndex];
         ManagerData.Instance.dataTask.ChangeTaskDiamondCount(taskIndex,diamondNum);
         ManagerData.Instance.dataTask.ChangeTaskExperenceCount(taskIndex,exprenceNum);
         diamondText.text = "X" + diamondNum;

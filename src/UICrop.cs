@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class UICrop : UIBase
 {
-    Vector3 vector;
+    Vector3 restPos;
 
     public Text cropText;
     internal override void Init()
@@ -15,7 +15,7 @@ public class UICrop : UIBase
         ManagerData.Instance.dataCrop.OnLevelChange += ShowCropCount;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         // Resting position is captured once; hidden means 300 units to its left.
-        vector =(Vector3)rectTransform.anchoredPosition;
+        restPos =rectTransform.anchoredPosition;
         GuidShow();
 
         ShowCropCount();
@@ -46,11 +46,11 @@ public class UICrop : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

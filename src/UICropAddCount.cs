@@ -22,8 +22,8 @@ public class UICropAddCount : UIBase {
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         // Both resting positions are captured once; hiding moves from them, so later layout
         // changes are not picked up.
-        vector = (Vector3)rectTransform.anchoredPosition;
-        tipV = (Vector3)AddCountTip.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
+        tipV = AddCountTip.anchoredPosition;
 
         GuidShow();
     }
@@ -66,7 +66,7 @@ public class UICropAddCount : UIBase {
         }
     }
 
-    Vector3 vector;
+    Vector3 restPos;
     internal override void Show(bool show)
     {
         base.Show(show);
@@ -79,11 +79,11 @@ public class UICropAddCount : UIBase {
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosY(vector.y, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosY(restPos.y, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosY(vector.y - 200, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosY(restPos.y - 200, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 
@@ -92,7 +92,7 @@ public class UICropAddCount : UIBase {
     Vector3 tipV;
     bool isTipShow;
 
-    public void ShowUpgradeTip(bool isShow)
+    public void ShowAddCountTip(bool isShow)
     {
         if (isShow)
         {
@@ -116,7 +116,7 @@ public class UICropAddCount : UIBase {
         cropAddCount.SetActive(false);
         cropCountSlot.SetActive(false);
 
-        ShowUpgradeTip(false);
+        ShowAddCountTip(false);
         FarmController.Instance.uIIconShop.Show(true);
         FarmController.Instance.uIIconBox.Show(true);
         FarmController.Instance.uIIconDaily.Show(true);
@@ -157,7 +157,7 @@ public class UICropAddCount : UIBase {
         cropAddCount.SetActive(true);
         cropCountSlot.SetActive(true);
 
-        ShowUpgradeTip(true);
+        ShowAddCountTip(true);
    
         FarmController.Instance.uIIconShop.Show(false);
         FarmController.Instance.uIIconBox.Show(false);

@@ -9,7 +9,7 @@ public class UIDiamond : UIBase
 
     public Text diamondText;
 
-    Vector3 vector;
+    Vector3 restPos;
     internal override void Init()
     {
         base.Init();
@@ -18,7 +18,7 @@ public class UIDiamond : UIBase
         ManagerData.Instance.dataDiamond.OnDiamondGold += ShowDiamondCount;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         // The resting spot is captured before GuidShow, so a hide slide aims 300 left of it.
-        vector = (Vector3)rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
         ShowDiamondCount();
 
@@ -48,11 +48,11 @@ public class UIDiamond : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

@@ -6,12 +6,12 @@ public class UIGold : UIBase
 {
     public Transform goldIcon;
     public Text goldText;
-    Vector3 vector;
+    Vector3 restPos;
 
     internal override void Init()
     {
         base.Init();
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         FarmController.Instance.uIGold = this;
         ManagerData.Instance.dataGold.OnChangeGold +=ShowGoldCount;
         ShowGoldCount();
@@ -26,11 +26,11 @@ public class UIGold : UIBase
         if (show)
         {
             // Slides to the resting spot captured in Init, so a slide cut short ends there too.
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

@@ -3,13 +3,13 @@ using DG.Tweening;
 
 public class UIGuidPos : UIBase {
 
-    Vector3 vector;
+    Vector3 restPos;
 
     internal override void Init()
     {
         base.Init();
         FarmController.Instance.uiIconGuidPos = this;
-        vector = (Vector3)rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
     }
 
     internal override void Show(bool show)
@@ -25,12 +25,12 @@ public class UIGuidPos : UIBase {
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosY(vector.y, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosY(restPos.y, 0.5f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
             // Hidden means 200 units above the resting spot, moving off the top edge.
-            rectTransform.DOAnchorPosY(vector.y + 200, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosY(restPos.y + 200, 0.5f).Play().SetEase(Ease.OutQuad);
         }
     }
 }

@@ -3,7 +3,6 @@ using DG.Tweening.Plugins;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static System.Collections.Specialized.BitVector32;
 
 //宝箱
 public class UIIconBox : UIBase
@@ -11,7 +10,7 @@ public class UIIconBox : UIBase
     /// <summary>
     /// Anchored position captured at Init; the shown and hidden slide targets are measured from it.
     /// </summary>
-    Vector3 vector;
+    Vector3 restPos;
     public Text tipText;
     public GameObject tip;
 
@@ -22,7 +21,7 @@ public class UIIconBox : UIBase
         FarmController.Instance.uIIconBox = this;
         ManagerData.Instance.dataGoods.OnFreeBoxChange += ShowTip;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
     }
 
@@ -58,12 +57,12 @@ public class UIIconBox : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
             // Hiding slides the icon 400 units right over 0.2 seconds.
-            rectTransform.DOAnchorPosX(vector.x + 400f, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x + 400f, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIIconDaily : UIBase
 {
-    Vector3 vector;
+    Vector3 restPos;
     public GameObject tipIcon;
 
     internal override void Init()
@@ -14,7 +14,7 @@ public class UIIconDaily : UIBase
         FarmController.Instance.uIIconDaily = this;
         ManagerData.Instance.dataDailyBonus.OnDayBonusCollect += ShowTip;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
     }
 
@@ -47,11 +47,11 @@ public class UIIconDaily : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x + 400f, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x + 400f, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

@@ -8,7 +8,7 @@ public class UIIconHarvest : UIBase
     /// World position of the icon, read by others to place crop count tips.
     /// </summary>
     internal Vector3 AddCropCountTipV;
-    Vector3 vector;
+    Vector3 restPos;
     GameObject hand;
     Animator HandAni;
     public GameObject HarvestTip;
@@ -18,7 +18,7 @@ public class UIIconHarvest : UIBase
         base.Init();
         ShowHarvest();
         FarmController.Instance.uIIconHarvest = this;
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         AddCropCountTipV = transform.position;
         RecycleHand();
     }
@@ -35,11 +35,11 @@ public class UIIconHarvest : UIBase
         {
             // Unlike the other icons, this one hides to the left by 200 units over 0.5 seconds and
             // has no tutorial or sun bonus check.
-            rectTransform.DOAnchorPosX(vector.x, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.5f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 200f, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 200f, 0.5f).Play().SetEase(Ease.OutQuad);
         }
     }
 
@@ -70,16 +70,16 @@ public class UIIconHarvest : UIBase
     }
     public void ShowHarvest()
     {
-        var _count = 0;
+        var unlockedCount = 0;
         for (int i = 0; i < FarmController.Instance.fields.Length; i++)
         {
             if (ManagerData.Instance.dataField.GetFieldUnlock(FarmController.Instance.fields[i].fieldIndex))
             {
-                _count += 1;
+                unlockedCount += 1;
             }
         }
         // The icon image and truck need at least six unlocked fields.
-        var isShow = _count >= 6;
+        var isShow = unlockedCount >= 6;
         if (isShow)
         {
             ShowTruck();

@@ -7,14 +7,14 @@ public class UIIconLadyBird : MonoBehaviour
     /// <summary>
     /// The ladybird always starts at this anchored position.
     /// </summary>
-    Vector3 vector = new Vector3(-347f, -261f, 0);
+    Vector3 startPos = new Vector3(-347f, -261f, 0);
     public SkeletonGraphic ladyBirdAni;
 
     bool isShow;
 
     internal void Init()
     {
-        ladyBirdAni.rectTransform.anchoredPosition = vector;
+        ladyBirdAni.rectTransform.anchoredPosition = startPos;
         isShow = false;
         Show(true);
     }

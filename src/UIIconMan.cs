@@ -102,10 +102,10 @@ public class UIIconMan : UIBase
         man1.transform.localRotation = Quaternion.Euler(Vector3.zero);
         while (true)
         {
-            var count = Random.Range(0, 100);
+            var roll = Random.Range(0, 100);
             man1Ani.rectTransform.anchoredPosition = MidleVector;
             // Even or odd roll picks up-right or down-left, about half and half.
-            if (count % 2 == 0)
+            if (roll % 2 == 0)
             {
                 man1Ani.AnimationState.SetAnimation(0, "walk_r", true);
                 man1Ani.rectTransform.DOAnchorPos(UpVector, 1.333f).Play().OnComplete(() => {

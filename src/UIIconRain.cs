@@ -9,7 +9,7 @@ public class UIIconRain : UIBase
     bool isClick;
     GameObject hand;
     Animator HandAni;
-    Vector3 vector;
+    Vector3 restPos;
     ParticleSystem particleRain;
 
 
@@ -20,7 +20,7 @@ public class UIIconRain : UIBase
         InvokeRepeating("ShowRainTime", 0, 1f);
         FarmController.Instance.uIIconRain = this;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         ShowTip(false);
         GuidShow();
         isClick = false;
@@ -80,11 +80,11 @@ public class UIIconRain : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x + 200f, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x + 200f, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

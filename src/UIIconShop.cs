@@ -13,7 +13,7 @@ public class UIIconShop : UIBase
     GameObject hand;
     Animator HandAni;
     bool isClick;
-    Vector3 vector;
+    Vector3 restPos;
     public GameObject tip;
     internal override void Init()
     {
@@ -29,7 +29,7 @@ public class UIIconShop : UIBase
         ManagerData.Instance.dataGoods.OnGoodsBought += ShowTip;
         // The resting position is captured here. Show slides relative to it, so Show must not move
         // the widget before this line runs.
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
     }
 
@@ -96,12 +96,12 @@ public class UIIconShop : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
             // Hidden means pushed 400 units right of the resting X.
-            rectTransform.DOAnchorPosX(vector.x + 400, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x + 400, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

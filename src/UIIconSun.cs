@@ -13,7 +13,7 @@ public class UIIconSun : UIBase
     bool isClick;
     GameObject hand;
     Animator HandAni;
-    Vector3 vector;
+    Vector3 restPos;
     public GameObject collectTip;
     public Text timeText;
     bool isShowProfit;
@@ -24,7 +24,7 @@ public class UIIconSun : UIBase
         profitCount.gameObject.SetActive(false);
         FarmController.Instance.uIIconSun = this;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
     }
 
@@ -82,11 +82,11 @@ public class UIIconSun : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosY(vector.y, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosY(restPos.y, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosY(vector.y + 200, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosY(restPos.y + 200, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 
@@ -147,7 +147,7 @@ public class UIIconSun : UIBase
         // A 3.5 s wait covers the 3 s count-up plus some margin before the icon returns.
         yield return new WaitForSeconds(3.5f);
         // The icon returns 10 units above the captured rest position.
-        GetComponent<RectTransform>().DOAnchorPos(vector + Vector3.up * 10, 0.1f).Play()
+        GetComponent<RectTransform>().DOAnchorPos(restPos + Vector3.up * 10, 0.1f).Play()
             .OnComplete(() => {
                 profitCount.gameObject.SetActive(false);
                 GetComponentInChildren<Button>(true).enabled = true;

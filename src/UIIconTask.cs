@@ -7,7 +7,7 @@ using DG.Tweening;
 /// </summary>
 public class UIIconTask : UIBase
 {
-    Vector3 vector;
+    Vector3 restPos;
     public GameObject[] tips;
     internal override void Init()
     {
@@ -16,7 +16,7 @@ public class UIIconTask : UIBase
         FarmController.Instance.uIIconTask = this;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         ManagerData.Instance.dataTask.OnChangeTaskState += ShowTip;
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
     }
 
@@ -44,11 +44,11 @@ public class UIIconTask : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x + 400, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x + 400, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 
@@ -71,15 +71,15 @@ public class UIIconTask : UIBase
                 return 1;
             }  
         }
-        int num = 0;
+        int donotCollectCount = 0;
         for (int i = 0; i < ManagerData.taskCount; i++)
         {
             if (ManagerData.Instance.dataTask.GetTaskState(i) == TaskState.DonotCollect)
             {
-                num++;
+                donotCollectCount++;
             }
         }
-        if (num == ManagerData.taskCount)
+        if (donotCollectCount == ManagerData.taskCount)
         {
             return -1;
         }

@@ -10,12 +10,12 @@ public class UILevel : UIBase
     public Image levelSlider;
     public Text levelText;
     GameObject upgrade;
-    Vector3 vector;
+    Vector3 restPos;
 
     internal override void Init()
     {
         base.Init();
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         FarmController.Instance.uILevel = this;
         ManagerData.Instance.dataLevel.OnChangeLevel += ShowLevel;
         ManagerData.Instance.dataLevel.OnAddLevel += ShowUpgradeTip;
@@ -32,11 +32,11 @@ public class UILevel : UIBase
         if (show)
         {
             // Slides to the resting spot captured in Init, so a slide cut short ends there too.
-            rectTransform.DOAnchorPosX(vector.x, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.5f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 300, 0.5f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 300, 0.5f).Play().SetEase(Ease.OutQuad);
         }
     }
 

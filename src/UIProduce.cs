@@ -6,7 +6,7 @@ using DG.Tweening;
 /// </summary>
 public class UIProduce : UIBase
 {
-    Vector3 vector;
+    Vector3 restPos;
     public Text produceText;
     internal override void Init()
     {
@@ -14,7 +14,7 @@ public class UIProduce : UIBase
         FarmController.Instance.uIProduce = this;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         // The resting spot is captured before GuidShow, so a slide started there targets it.
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
         InvokeRepeating("ShowProduce", 0, 1);
     }
@@ -43,11 +43,11 @@ public class UIProduce : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
         }
     }
 

@@ -8,7 +8,7 @@ using DG.Tweening;
 public class UISeed : UIBase
 {
     public Transform seedIcon;
-    Vector3 vector;
+    Vector3 restPos;
     public Text seedText;
     internal override void Init()
     {
@@ -17,7 +17,7 @@ public class UISeed : UIBase
         ManagerData.Instance.dataSeed.OnSeedGold += ShowSeedCount;
         ManagerData.Instance.dataGuid.OnChangeGuid += GuidShow;
         // The resting spot is captured before GuidShow, so a slide started there targets it.
-        vector = rectTransform.anchoredPosition;
+        restPos = rectTransform.anchoredPosition;
         GuidShow();
         ShowSeedCount();
     }
@@ -46,11 +46,11 @@ public class UISeed : UIBase
         isShow = show;
         if (show)
         {
-            rectTransform.DOAnchorPosX(vector.x, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x, 0.2f).Play().SetEase(Ease.OutQuad);
         }
         else
         {
-            rectTransform.DOAnchorPosX(vector.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
+            rectTransform.DOAnchorPosX(restPos.x - 300, 0.2f).Play().SetEase(Ease.OutQuad);
         }
 
     }

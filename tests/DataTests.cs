@@ -14,7 +14,7 @@ public class DataTests
         Assert.Equal(new GoldNum("0").GoldCountText, data.dataField.unlockPrice[0].GoldCountText);
         Assert.Equal("120", data.dataField.unlockPrice[1].GoldCountText);
         Assert.Equal(0, data.dataField.unlockPrice[9].goldUnit);
-        Assert.Equal(CropType.Crop10, data.dataField.canPlantList22[1][0][0]);
+        Assert.Equal(CropType.Crop10, data.dataField.canPlantList[1][0][0]);
         Assert.Equal(data.dataGoods.gold_ProfitsValue.Count, data.dataGoods.gold_ProfitsPrice[26].Count);
         Assert.Equal(7, data.dataGoods.diamond_GoodsPrice.Count);
         Assert.Equal(DailyBonusType.Gold, data.dataDailyBonus.bonusTypeList[0]);

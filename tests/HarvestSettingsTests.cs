@@ -20,7 +20,7 @@ public class HarvestSettingsTests
         Game.StartNew();
         for (int i = 0; i < fields; i++)
         {
-            CropType crop = Data.dataField.canPlantList22[0][i][0];
+            CropType crop = Data.dataField.canPlantList[0][i][0];
             Data.dataField.SetFieldUnlock(i, true);
             Data.dataField.SetFieldCropType(i, crop);
             Data.dataCrop.SetCount(0, crop, 1);
